@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// 胜利界面类
+/// </summary>
+
+public class LoadPanel : SaNativeDlg
+{
+
+    protected override void Start()
+    {
+        base.Start();
+
+        // Native ad area on the load panel, using token slot 3 with no level number.
+        if (Global.IsNativeAD())
+        {
+            Transform nativeadtf = transform.Find("nativead");
+            if (nativeadtf != null)
+            {
+                string postionid = DGSta.GetToken(3, -1);
+                ShowNativeAd(nativeadtf, postionid, SaNativeAdType.Win);
+            }
+        }
+    }
+}
