@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 
-public delegate void OnDialogDismiss(UIDialog dialog, string button);
-
 /// <summary>
 /// Story dialog that shows the entries listed in dialogNOs in order, typing each one out. A tap
 /// completes the typing, and the next tap advances.

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Platform;
+using static Platform;
 using LitJson;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Platform;
+using static Platform;
 
 /// <summary>
 /// Chooser between buying coins and the free coin panel. Either choice closes this dialog.

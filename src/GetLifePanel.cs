@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Platform;
+using static Platform;
 
 public class GetLifePanel : SaDialog
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Platform;
+using static Platform;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using Platform;
+using static Platform;
 
 /// <summary>
 /// Tutorial note. guideNoteNO must be set before Start, and 0 uses the default sprite with the

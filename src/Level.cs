@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Platform;
+using static Platform;
 
 /// <summary>
 /// Level map screen: banner, bottom buttons, spirit animation, tutorial dialogs and stickee ad.

@@ -14,19 +14,19 @@ public class SaDialog : UIDialog {
 		base.Awake();
 	}
 	
-	protected new void Start() {
+	protected new virtual void Start() {
 		base.Start();
 		if (eventMessage != null) {
 			eventMessage.Invoke(this, "Start");
 		}
 	}
 	
-	protected new void OnEnable() {
+	protected new virtual void OnEnable() {
 		base.OnEnable();
 		_HideAD();
 	}
 	
-	protected new void OnDisable() {
+	protected new virtual void OnDisable() {
 		base.OnDisable();
 		// The banner is restored only if it was visible when this dialog hid it.
 		if (hideAD) {

@@ -31,7 +31,7 @@ public class SaNativeDlg : SaDialog
         }
     }
 
-    protected void Start()
+    protected override void Start()
     {
         base.Start();
         SaDialog.eventMessage += new OnSaDialogMessage(OnDialogMessage);

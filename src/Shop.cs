@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Platform;
+using static Platform;
 /// <summary>
 /// Shop popup with a skin grid and a prop panel. Coins, owned skins, the current skin and prop
 /// counts are all read from and written to PlayerPrefs.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Platform;
+using static Platform;
 
 public class SingleMain : MonoBehaviour {
     public GameObject moreButton;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Platform;
+using static Platform;
 
 /// <summary>
 /// Intro story typed out word by word in English or character by character otherwise.

@@ -1,12 +1,5 @@
 using UnityEngine;
-using Platform;
-public enum RefreshUIType
-{
-	Over = 1,
-	Home = 2,
-	Battery = 3,
-	Coin = 4,
-}
+using static Platform;
 /// <summary>
 /// Plain singleton, not a MonoBehaviour. The clip and prefab fields start null and must be assigned
 /// before the Show methods or PlayButtonSound are used.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Platform;
+using static Platform;
 
 /// <summary>
 /// Win dialog. It credits coins on entry and offers two free-coin sources, each with its own
@@ -51,7 +51,7 @@ public class Win : SaNativeDlg
 	{
 		base.Start();
 
-		SaGameConfig.Current.OnGameoverAD(Global.levelNO);
+		SaGameConfig.Current.OnGameoverAD(Global.levelNO, true);
 
 		// The 100-coin bonus is paid only on a level's first clear; otherwise awardCoin stays 0.
 		// The shown total adds Global.eatCoins, which is not credited here.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public delegate void OnUnityMessenger( string message );
-public delegate void OnSaDialogMessage( SaDialog dialog, string message );
 public delegate void OnLoadFinish( UIWebImage webSprite, string url, string error );
 public delegate void OnPlatformAppInvite( string result );
 public delegate void OnPlatformShare( string result );
@@ -14,12 +12,10 @@ public delegate void OnCellButton( MailBoxCell cell );
 public delegate void OnTimesChanged( int to );
 public delegate void OnNextTimeStampChanged( double to );
 public delegate void OnPlatformFriends( string friends );
-public delegate void OnFlopFinish( int resultNum );
 public delegate void OnNetworkResponse( WWW www, string requestId );
 public delegate void OnPlatformLogin( string token );
 public delegate void OnDialogDismiss( UIDialog dialog, string button );
 public delegate void OnTimeOut(SaTimer timer);
-public delegate void onIabPurchaseFinished(string sku, string error);
 public interface UITableViewDataSource
 {
 	/// <summary>
@@ -67,12 +63,13 @@ public enum RankType
 public enum PropType
 {
     AddTime,
-    Shield
+    Shield,
+    Bomb
 }
 
 public enum PropNoteType
 {
-    Gateway,
+    RandomTrans,
     Bucket
 }
 
@@ -81,27 +78,6 @@ public enum RefreshUIType
     Coins,
     Hearts,
     Stars
-}
-
-public enum SaNativeAdType
-{
-    Win,
-    Fall,
-    Exit
-}
-
-public enum SaStaBannerTracker
-{
-    Banner,
-    HBanner,
-    SpreadBanner
-}
-
-public enum SaStaConsume
-{
-    Hp,
-    Coins,
-    Video
 }
 
 namespace Spine

@@ -1,0 +1,171 @@
+// The engine's part that Unity's player does from the scenes and prefabs, which are not written:
+// for each scene the game loads, the root objects and the root scripts it holds, as placeholders.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static class SceneTable
+{
+    /// <summary>An object of a scene: its path from the scene's root, tag and scripts.</summary>
+    public class Entry
+    {
+        public string path;
+        public string tag;
+        public Type[] scripts;
+        /// <summary>Serialized arrays the scene fills with blank placeholders: "Script.field" = length.</summary>
+        public Dictionary<string, int> arrays = new Dictionary<string, int>();
+        /// <summary>Serialized values the scene sets: "Script.field" = value.</summary>
+        public Dictionary<string, object> values = new Dictionary<string, object>();
+    }
+
+    static Entry E(string path, params Type[] scripts)
+    {
+        return new Entry { path = path, scripts = scripts };
+    }
+
+    static Entry Camera()
+    {
+        Entry e = E("Main Camera", typeof(Camera));
+        e.tag = "MainCamera";
+        return e;
+    }
+
+    static Entry With(this Entry e, string field, int length)
+    {
+        e.arrays[field] = length;
+        return e;
+    }
+
+    static Entry Set(this Entry e, string field, object value)
+    {
+        e.values[field] = value;
+        return e;
+    }
+
+    /// <summary>Every scene holds SaInit, which builds the persistent Global object once.</summary>
+    static Entry Init()
+    {
+        return E("SaInit", typeof(SaInit));
+    }
+
+    static Entry Player()
+    {
+        return E("player", typeof(Ball), typeof(BallDots), typeof(BallAnimation), typeof(Segment)).With("Segment.ballSprites", 4);
+    }
+
+    static Entry[] Guide()
+    {
+        return new[] { Init(), Camera(), E("GameManager", typeof(GameManager)).With("GameManager.obstaclePrefabs", 12).With("GameManager.chestPrefabs", 3).With("GameManager.haloPrefabs", 3), E("Canvas"), Player() };
+    }
+
+    /// <summary>Scene name to its objects, in the order of the build's scene list.</summary>
+    public static readonly List<KeyValuePair<string, Entry[]>> Scenes = new List<KeyValuePair<string, Entry[]>>
+    {
+        Scene("singleMain", Init(), Camera(), E("Canvas", typeof(SingleMain), typeof(AudioSource)).With("SingleMain.soundSprites", 2).With("SingleMain.musicSprites", 2)),
+        Scene(Global.sceneSingleLevel, Init(), Camera(), E("Canvas", typeof(Level)),
+            E("Canvas/mapPanel", typeof(LevelPanel)).With("LevelPanel.mapPrefabs", 2),
+            E("Canvas0"), E("Canvas0/mapPanel", typeof(LevelPanel)).With("LevelPanel.mapPrefabs", 2).Set("LevelPanel.isBg", true),
+            E("Canvas/heartButton", typeof(Heart)), E("Canvas/coinButton", typeof(SingleCoin)), E("Canvas/starButton", typeof(Star))),
+        Scene(Global.sceneSingleLoading, Init(), Camera(), E("Canvas", typeof(Loading)), E("Canvas/loadPanel", typeof(LoadPanel))),
+        Scene("singleGame", Init(), Camera(), E("SingleManager", typeof(SingleManager)).With("SingleManager.gridPrefabs", 2),
+            E("Canvas", typeof(MusicStatus), typeof(AudioSource)), Player()),
+        Scene(Global.sceneSingleGuide, Guide()),
+        Scene(Global.sceneGuide, Guide()),
+        Scene("lobby", Init(), Camera(), E("Canvas", typeof(Lobby))),
+        Scene("diff", Init(), Camera(), E("Canvas")),
+        Scene("arena", Guide()),
+        Scene("end", Init(), Camera(), E("Canvas", typeof(GameEnd))),
+        Scene("replay", Init(), Camera(), E("Canvas")),
+    };
+
+    static KeyValuePair<string, Entry[]> Scene(string name, params Entry[] entries)
+    {
+        return new KeyValuePair<string, Entry[]>(name, entries);
+    }
+
+    static GameObject globalPrefab;
+
+    /// <summary>Hands the scene list and the loader to the engine.</summary>
+    public static void Install()
+    {
+        EngineHost.Scenes = Scenes.ConvertAll(s => s.Key);
+        EngineHost.SceneLoader = Build;
+    }
+
+    /// <summary>The Global prefab: what it holds that no code adds.</summary>
+    static GameObject GlobalPrefab()
+    {
+        if (globalPrefab == null)
+        {
+            globalPrefab = Resources.Load("Global") as GameObject;
+            globalPrefab.AddComponent<SaUIMgr>();
+        }
+        return globalPrefab;
+    }
+
+    /// <summary>Makes the roots of a scene with their scripts; the engine wakes them.</summary>
+    public static void Build(string sceneName)
+    {
+        Entry[] entries = Scenes.Find(s => s.Key == sceneName).Value;
+        foreach (Entry e in entries)
+        {
+            string[] parts = e.path.Split('/');
+            GameObject go;
+            if (parts.Length == 1)
+            {
+                go = EngineHost.CreateSceneRoot(e.path, e.scripts);
+            }
+            else
+            {
+                GameObject root = GameObject.Find(parts[0]);
+                go = root.transform.Find(e.path.Substring(parts[0].Length + 1)).gameObject;
+                foreach (Type t in e.scripts)
+                {
+                    if (!Array.Exists(go.GetComponents<Component>(), c => c.GetType() == t))
+                    {
+                        go.AddComponent(t);
+                    }
+                }
+            }
+            if (e.tag != null)
+            {
+                go.tag = e.tag;
+            }
+            foreach (SaInit init in go.GetComponents<SaInit>())
+            {
+                init.prefabGlobal = GlobalPrefab();
+            }
+            foreach (KeyValuePair<string, int> a in e.arrays)
+            {
+                FieldInfo field = FieldOf(go, a.Key, out Component c);
+                Type element = field.FieldType.GetElementType();
+                Array array = Array.CreateInstance(element, a.Value);
+                for (int i = 0; i < a.Value; i++)
+                {
+                    array.SetValue(Resources.Load(field.Name + i, element), i);
+                }
+                field.SetValue(c, array);
+            }
+            foreach (KeyValuePair<string, object> v in e.values)
+            {
+                FieldInfo field = FieldOf(go, v.Key, out Component c);
+                field.SetValue(c, v.Value);
+            }
+        }
+    }
+
+    static FieldInfo FieldOf(GameObject go, string key, out Component component)
+    {
+        string[] parts = key.Split('.');
+        component = null;
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            if (c.GetType().Name == parts[0])
+            {
+                component = c;
+            }
+        }
+        return component.GetType().GetField(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What the gift mini-game pays out.
+/// </summary>
+public enum GiftType
+{
+    Coin
+}

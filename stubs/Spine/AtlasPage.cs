@@ -1,0 +1,8 @@
+// Stand-in for spine-csharp's AtlasPage: one texture page of an atlas, as handed to a TextureLoader.
+namespace Spine
+{
+	public class AtlasPage
+	{
+		public string name;
+	}
+}
