@@ -68,13 +68,14 @@ public static class SceneTable
             E("Canvas0"), E("Canvas0/mapPanel", typeof(LevelPanel)).With("LevelPanel.mapPrefabs", 2).Set("LevelPanel.isBg", true),
             E("Canvas/heartButton", typeof(Heart)), E("Canvas/coinButton", typeof(SingleCoin)), E("Canvas/starButton", typeof(Star))),
         Scene(Global.sceneSingleLoading, Init(), Camera(), E("Canvas", typeof(Loading)), E("Canvas/loadPanel", typeof(LoadPanel))),
+        Scene("singleChapter", Init(), Camera(), E("Canvas", typeof(RunLevel)), E("Canvas/levelPanel", typeof(RunLevelPanel))),
         Scene("singleGame", Init(), Camera(), E("SingleManager", typeof(SingleManager)).With("SingleManager.gridPrefabs", 2),
             E("Canvas", typeof(MusicStatus), typeof(AudioSource)), Player()),
         Scene(Global.sceneSingleGuide, Guide()),
         Scene(Global.sceneGuide, Guide()),
         Scene("lobby", Init(), Camera(), E("Canvas", typeof(Lobby))),
         Scene("diff", Init(), Camera(), E("Canvas")),
-        Scene("arena", Guide()),
+        Scene("arena", Init(), Camera(), E("GameManager", typeof(GameManager)).With("GameManager.obstaclePrefabs", 11).With("GameManager.chestPrefabs", 4).With("GameManager.haloPrefabs", 3), E("Canvas"), Player()),
         Scene("end", Init(), Camera(), E("Canvas", typeof(GameEnd))),
         Scene("replay", Init(), Camera(), E("Canvas")),
     };
@@ -91,6 +92,7 @@ public static class SceneTable
     {
         EngineHost.Scenes = Scenes.ConvertAll(s => s.Key);
         EngineHost.SceneLoader = Build;
+        FlopPrefab();
     }
 
     /// <summary>The Global prefab: what it holds that no code adds.</summary>
@@ -100,8 +102,62 @@ public static class SceneTable
         {
             globalPrefab = Resources.Load("Global") as GameObject;
             globalPrefab.AddComponent<SaUIMgr>();
+            // The panel prefabs that no code asks for their script hold it.
+            SaUIMgr ui = globalPrefab.GetComponent<SaUIMgr>();
+            ui.prefabGetCoin.AddComponent<GetCoinPanel>();
+            ui.prefabFreeCoin.AddComponent<FreeCoinPanel>();
+            ui.prefabFreeCoinL.AddComponent<FreeCoinPanel>();
+            ui.prefabGetLife.AddComponent<GetLifePanel>();
+            ui.prefabBuyLife.AddComponent<BuyLifePanel>();
+            ui.prefabBuyLifeL.AddComponent<BuyLifePanel>();
+            ui.prefabFreeLife.AddComponent<FreeLifePanel>();
+            ui.prefabFreeLifeL.AddComponent<FreeLifePanel>();
+            ui.prefabFlyCoin.AddComponent<FlyCoin>();
+            ui.prefabFlyHeart.AddComponent<FlyHeart>();
+            ui.prefabLose.AddComponent<Lose>();
+            ui.prefabLoseL.AddComponent<Lose>();
+            ui.prefabRetry.AddComponent<Retry>();
+            ui.prefabRetryL.AddComponent<Retry>();
+            Blanks(ui.prefabBuyCoin.AddComponent<BuyCoinPanel>(), 3, "coinTexts", "moneyTexts");
+            Blanks(ui.prefabShop.AddComponent<SingleShop>(), 2, "skinSprites", "propSprites", "popBoxSprites");
         }
         return globalPrefab;
+    }
+
+    /// <summary>Serialized arrays a prefab's script holds: blank placeholders of that length.</summary>
+    static void Blanks(Component c, int length, params string[] fields)
+    {
+        foreach (string name in fields)
+        {
+            FieldInfo field = c.GetType().GetField(name);
+            Array array = Array.CreateInstance(field.FieldType.GetElementType(), length);
+            for (int i = 0; i < length; i++)
+            {
+                array.SetValue(Resources.Load(name + i, field.FieldType.GetElementType()), i);
+            }
+            field.SetValue(c, array);
+        }
+    }
+
+    /// <summary>
+    /// The Resources prefab "FlopPanel": five cards of each kind under one parent, and their effects,
+    /// each a frame animation.
+    /// </summary>
+    static void FlopPrefab()
+    {
+        GameObject flop = Resources.Load("FlopPanel", typeof(GameObject)) as GameObject;
+        FlopPanel panel = flop.GetComponent<FlopPanel>();
+        foreach (string name in new[] { "coins", "hearts", "coinEffects", "heartEffects" })
+        {
+            Transform[] items = new Transform[5];
+            for (int i = 0; i < items.Length; i++)
+            {
+                items[i] = flop.transform.Find(name + "/" + i);
+                Blanks(items[i].GetComponent<ImageAnimation>(), 2, "sprites");
+                Blanks(items[i].Find("effect").GetComponent<ImageAnimation>(), 2, "sprites");
+            }
+            typeof(FlopPanel).GetField(name).SetValue(panel, items);
+        }
     }
 
     /// <summary>Makes the roots of a scene with their scripts; the engine wakes them.</summary>

@@ -114,6 +114,7 @@ public class GameManager : MonoBehaviour
             rankText = canvas.transform.Find("rank").GetComponent<Text>();
             SpawnObstacles();
             SpawnProps();
+            AppConfig.Instance.OnGameStart();
         }
 
         // The chest swap is scheduled in both modes, including the tutorial, where the prop lists

@@ -172,7 +172,8 @@ public static class Global
     public static readonly int[] missionNeedStars = new int[] { 1, 2, 2, 1, 2, 2, 1, 2, 2, 1, 1, 2, 1, 2, 1, 1, 2, 1, 1, 2 };
 
     /// <summary>
-    /// RGB of each ball colour number (0 to 4), used for the skin particles.
+    /// RGB of each ball colour number (0 to 4, as Segment.Color names them), used for the skin
+    /// particles.
     /// </summary>
     public static readonly int[,] colorData = new int[,]
     {
@@ -180,7 +181,7 @@ public static class Global
         { 255, 64, 64 },
         { 64, 220, 64 },
         { 64, 128, 255 },
-        { 255, 220, 64 }
+        { 0, 0, 0 }
     };
 
     /// <summary>

@@ -25,8 +25,9 @@ public class GuideLevel : MonoBehaviour
 	{
 		SaUIMgr.Current.PlayButtonSound();
 		
-		// Tapping selects the guided level and removes the hint.
+		// Tapping selects the guided level, opens its pre-level dialog and removes the hint.
 		Global.levelNO = guideLevel;
+		SaUIMgr.Current.ShowTarget();
 		
 		GameObject.Destroy(gameObject);
 	}

@@ -89,6 +89,19 @@ public class Level : MonoBehaviour
         {
             ani.state.SetAnimation(0, Global.spiritEmotionNO == 0 ? "jl_normal" : "jl_happy", true);
         }
+
+        // Once a level is passed and every opened mission is finished, the map opens the next
+        // mission that no finished mission's dialogs open (SaUIMgr._ShowDialog chains the rest).
+        bool missionsDone = true;
+        for (int i = 1; i <= Global.missionContents.Length; i++)
+        {
+            missionsDone &= PlayerPrefs.GetInt("MissionOpen" + i) == 0 || PlayerPrefs.GetInt("MissionFinish" + i) == 1;
+        }
+        activateNO = System.Array.Find(new int[] { 1, 3, 4, 9, 10, 12, 14, 15, 18, 20 }, no => PlayerPrefs.GetInt("MissionOpen" + no) == 0);
+        if (missionsDone && PlayerPrefs.GetInt("LatestLevel") > 0)
+        {
+            StartCoroutine(_ShowActivateMissionDialog(1f));
+        }
     }
 
     /// <summary>
@@ -99,7 +112,11 @@ public class Level : MonoBehaviour
     {
         yield return new WaitForSeconds(delayTime);
         System.Collections.Generic.List<int> dialogList = new System.Collections.Generic.List<int>();
-        if (activateNO == 3)
+        if (activateNO == 1)
+        {
+            dialogList = new System.Collections.Generic.List<int>(){  4  };
+        }
+        else if (activateNO == 3)
         {
             dialogList = new System.Collections.Generic.List<int>(){  10  };
         }

@@ -198,6 +198,7 @@ public class LevelPanel : MonoBehaviour
     {
         SaUIMgr.Current.PlayButtonSound();
         Global.levelNO = no;
+        SaUIMgr.Current.ShowTarget();
     }
 
     /// <summary>

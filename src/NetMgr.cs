@@ -155,9 +155,9 @@ public class NetMgr : MonoBehaviour
         }
         else if (nowTime >= gameData.day_time)
         {
-            diffDict["day_score"] = 0;
+            diffDict["day_score"] = Global.playerHighestLife;
             diffDict["day_score_time"] = nowTime;
-            gameData.day_time += 86400;
+            gameData.day_time += ((nowTime - gameData.day_time) / 86400 + 1) * 86400;
         }
 
         string gameDataStr = JsonMapper.ToJson(gameData);

@@ -29,7 +29,8 @@ public class Player : MonoBehaviour
 
     void Update()
     {
-        if (SingleManager.Instance.isGameOver || !Global.canTouchBall || ballScript.GetLife() <= 0)
+        bool single = Global.isSingle && !Global.isGuide;
+        if ((single && SingleManager.Instance.isGameOver) || !Global.canTouchBall || ballScript.GetLife() <= 0)
         {
             return;
         }
@@ -54,6 +55,10 @@ public class Player : MonoBehaviour
             Jump(1);
         }
 
+        if (!single)
+        {
+            return;
+        }
         if (SingleManager.Instance.isEditor)
         {
             if (Input.GetMouseButtonDown(0))

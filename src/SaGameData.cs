@@ -48,6 +48,7 @@ public class SaGameData {
 			if (value != heartStamp)
 			{
 				heartStamp = value;
+				SaveOnLocal();
 				// Setting SaRecovery's stamp may clamp it and raise its change event, which calls
 				// back into OnNextTimeStampChanged.
 				SaRecovery.Current.TimeStamp = value;

@@ -129,10 +129,10 @@ public class SaRecovery : MonoBehaviour {
 		if(!IsFull()) {
 			double now = this.GetNowTimeStamp();
 			if(now >= timeStamp) {
-				// A stamp 650 s past gives 1 + floor(650/300) = 3 lives.
+				// A stamp 650 s past gives 1 + floor(650/300) = 3 lives, never past maxTimes.
 				float interval = (float)(now - timeStamp);
 				int moreTimes = Mathf.FloorToInt(interval / recorveySecs);
-				Times = times + 1 + moreTimes;
+				Times = Mathf.Min(times + 1 + moreTimes, maxTimes);
 				
 				MoveToNextTimeStamp();
 			}

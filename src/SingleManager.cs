@@ -130,6 +130,7 @@ public class SingleManager : MonoBehaviour {
 	
 	#region Start, MusicStart, OnEnable, OnDisable, OnIabPurchaseFinished
 	void Start() {
+		SaGameConfig.Current.OnGameStart(Global.levelNO);
 		showBanner = Global.IsGameShowBanner();
 		// On levels 1-3, 7 and 19 the banner stays hidden until that level's guide has been marked
 		// done.

@@ -1,8 +1,8 @@
 using UnityEngine;
 using static Platform;
 /// <summary>
-/// Plain singleton, not a MonoBehaviour. The clip and prefab fields start null and must be assigned
-/// before the Show methods or PlayButtonSound are used.
+/// Plain singleton, not a MonoBehaviour. The clip and prefabs load from Resources, as ShowDaily's
+/// panel does.
 /// </summary>
 public class UIMgr
 {
@@ -17,7 +17,14 @@ public class UIMgr
 
 	public delegate void OnCloseAddCoin(int animationCoin);
 
-	public UIMgr(){}
+	public UIMgr()
+	{
+		buttonSound = Resources.Load("buttonSound", typeof(AudioClip)) as AudioClip;
+		prefabGift = Resources.Load("giftPanel") as GameObject;
+		prefabShop = Resources.Load("shopPanel") as GameObject;
+		prefabRank = Resources.Load("rankPanel") as GameObject;
+		prefabAddCoin = Resources.Load("addCoinPanel") as GameObject;
+	}
 	private static UIMgr instance = null;
 	public static UIMgr Instance {
 		get {

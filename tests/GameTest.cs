@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,9 +26,42 @@ public abstract class GameTest : IDisposable
         Servers.WebServers.Clear();
         Servers.ScoreServer.Stop();
         Servers.ConfigServer.Stop();
-        typeof(Global).TypeInitializer.Invoke(null, null);
+        RestoreStatics();
         GameDataSingleton.Data = null;
         SceneTable.Install();
+    }
+
+    static Dictionary<FieldInfo, object> statics;
+
+    /// <summary>Puts the game's shared statics back to what they held before the first test.</summary>
+    static void RestoreStatics()
+    {
+        if (statics == null)
+        {
+            statics = new Dictionary<FieldInfo, object>();
+            foreach (Type type in new[] { typeof(Global), typeof(Ball), typeof(NetMgr) })
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!field.IsLiteral)
+                    {
+                        object value = field.GetValue(null);
+                        statics[field] = value is Array array ? array.Clone() : value;
+                    }
+                }
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> pair in statics)
+        {
+            if (pair.Key.IsInitOnly)
+            {
+                Array.Copy((Array)pair.Value, (Array)pair.Key.GetValue(null), ((Array)pair.Value).Length);
+            }
+            else
+            {
+                pair.Key.SetValue(null, pair.Value is Array array ? array.Clone() : pair.Value);
+            }
+        }
     }
 
     /// <summary>Runs the game for that many seconds of frames.</summary>

@@ -118,6 +118,9 @@ public static class Platform
             iapLisener = null;
             applicationIsQuitting = false;
             videoLiseners.Clear();
+            eventIabPurchaseFinished = null;
+            eventStartInterstitialDidShow = null;
+            eventStartInterstitialDidClose = null;
         }
     }
 
