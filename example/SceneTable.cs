@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class SceneTable
 {
@@ -118,6 +119,19 @@ public static class SceneTable
             ui.prefabLoseL.AddComponent<Lose>();
             ui.prefabRetry.AddComponent<Retry>();
             ui.prefabRetryL.AddComponent<Retry>();
+            ui.prefabEnterName.AddComponent<NamePanel>();
+            ui.prefabGuideMission1.AddComponent<GuideMission1>();
+            ui.prefabLightBall.AddComponent<LightBall>();
+            Blanks(ui.prefabGuideNote.AddComponent<GuideNotePanel>(), 4, "dialogSprites");
+            Blanks(ui, 20, "missionIcons");
+            ui.prefabMission.AddComponent<Mission>();
+            GameObject panel = ui.prefabMission.transform.Find("popBox/panel").gameObject;
+            panel.AddComponent<UITableView>().content = (RectTransform)panel.transform.Find("content");
+            MissionTableViewCell cell = panel.AddComponent<MissionTableView>().cellPrefab.AddComponent<MissionTableViewCell>();
+            cell.iconImage = cell.transform.Find("icon").GetComponent<Image>();
+            cell.missionText = cell.transform.Find("text").GetComponent<Text>();
+            cell.finishButton = cell.transform.Find("finishButton").GetComponent<Button>();
+            cell.starNum = cell.transform.Find("starNum").GetComponent<Text>();
             Blanks(ui.prefabBuyCoin.AddComponent<BuyCoinPanel>(), 3, "coinTexts", "moneyTexts");
             Blanks(ui.prefabShop.AddComponent<SingleShop>(), 2, "skinSprites", "propSprites", "popBoxSprites");
         }

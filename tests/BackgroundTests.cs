@@ -18,7 +18,7 @@ public class BackgroundTests : GameTest
     }
 
     /// <summary>
-    /// A new process holds no SaGameData, no native ad count and no dialog or SDK listeners yet (GameTest
+    /// A new process holds no SaGameData, no native ad count and no dialog listeners yet (GameTest
     /// does not clear these statics).
     /// </summary>
     static void NewProcess()
@@ -27,10 +27,6 @@ public class BackgroundTests : GameTest
         typeof(SaGameData).GetField("shareInstance", flags).SetValue(null, null);
         typeof(SaNativeDlg).GetField("refs", flags).SetValue(null, 0);
         typeof(SaDialog).GetField("eventMessage", flags).SetValue(null, null);
-        foreach (string name in new[] { "eventIabPurchaseFinished", "eventStartInterstitialDidShow", "eventStartInterstitialDidClose" })
-        {
-            typeof(Platform.UnityMessenger).GetField(name, flags).SetValue(null, null);
-        }
     }
 
     /// <summary>The app is closed and opened again: only what was saved survives.</summary>

@@ -8,27 +8,6 @@ public class MissionStoryGuideTests : GameTest
 {
     // What the mission, name, mission-guide and light-ball prefabs and the Global prefab's icons
     // hold; to move into the scene table's Global prefab.
-    static void Prefabs()
-    {
-        SaUIMgr ui = SaUIMgr.Current;
-        ui.missionIcons = Enumerable.Range(0, 20).Select(i => (Sprite)Resources.Load("missionIcons" + i, typeof(Sprite))).ToArray();
-        if (ui.prefabMission.GetComponents<Mission>().Length == 0)
-        {
-            ui.prefabMission.AddComponent<Mission>();
-            GameObject panel = ui.prefabMission.transform.Find("popBox/panel").gameObject;
-            panel.AddComponent<UITableView>().content = (RectTransform)panel.transform.Find("content");
-            MissionTableViewCell cell = panel.AddComponent<MissionTableView>().cellPrefab.AddComponent<MissionTableViewCell>();
-            cell.iconImage = cell.transform.Find("icon").GetComponent<Image>();
-            cell.missionText = cell.transform.Find("text").GetComponent<Text>();
-            cell.finishButton = cell.transform.Find("finishButton").GetComponent<Button>();
-            cell.starNum = cell.transform.Find("starNum").GetComponent<Text>();
-            ui.prefabEnterName.AddComponent<NamePanel>();
-            ui.prefabGuideMission1.AddComponent<GuideMission1>();
-            ui.prefabLightBall.AddComponent<LightBall>();
-            ui.prefabGuideNote.AddComponent<GuideNotePanel>().dialogSprites = Enumerable.Range(0, 4).Select(i => (Sprite)Resources.Load("dialogSprites" + i, typeof(Sprite))).ToArray();
-        }
-    }
-
     static void Prefs(params (string key, int value)[] prefs)
     {
         foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
@@ -37,7 +16,6 @@ public class MissionStoryGuideTests : GameTest
     static void Map()
     {
         Load(Global.sceneSingleLevel);
-        Prefabs();
     }
 
     /// <summary>The live object at that path, or null; unlike Find it never makes a placeholder.</summary>
@@ -254,7 +232,6 @@ public class MissionStoryGuideTests : GameTest
     public void TheSingleTutorialTeachesUpLeftAndRightThenMarksGuidedAndOpensTheMap()
     {
         GameHost.Start();
-        Prefabs();
         GameHost.Click("Canvas", "OnGuide", null);
         Wait(1f);
         Assert.Equal(Global.sceneSingleGuide, Application.loadedLevelName);
