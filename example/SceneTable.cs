@@ -94,6 +94,25 @@ public static class SceneTable
         EngineHost.Scenes = Scenes.ConvertAll(s => s.Key);
         EngineHost.SceneLoader = Build;
         FlopPrefab();
+        ArenaPrefabs();
+    }
+
+    /// <summary>The arena's Resources panels: their scripts and the arrays those index.</summary>
+    static void ArenaPrefabs()
+    {
+        DailyAward daily = (Resources.Load("dailyPanel") as GameObject).GetComponent<DailyAward>();
+        Blanks(daily, 3, "bgSprites");
+        Blanks(daily, 2, "coinSprites");
+        Blanks(daily, 7, "dayGraySprites", "dayWhiteSprites", "dayBlueSprites");
+        Blanks((Resources.Load("shopPanel") as GameObject).GetComponent<Shop>(), 2, "skinSprites", "propSprites");
+        Gift gift = (Resources.Load("giftPanel") as GameObject).GetComponent<Gift>();
+        Blanks(gift, 3, "boxSprs");
+        Blanks(gift, 2, "iconSprs");
+        gift.boxes = new Transform[3];
+        for (int i = 0; i < gift.boxes.Length; i++)
+        {
+            gift.boxes[i] = gift.transform.Find("boxes/" + i);
+        }
     }
 
     /// <summary>The Global prefab: what it holds that no code adds.</summary>

@@ -13,34 +13,6 @@ using Xunit;
 /// </summary>
 public class ArenaTests : GameTest
 {
-    public ArenaTests()
-    {
-        // UIMgr is the game's other static singleton; a new install starts without it.
-        typeof(UIMgr).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        // The Resources panels' scripts, with blank placeholders in the arrays they index.
-        Prefab("dailyPanel", typeof(DailyAward), ("bgSprites", 3), ("coinSprites", 2), ("dayGraySprites", 7), ("dayWhiteSprites", 7), ("dayBlueSprites", 7));
-        Prefab("shopPanel", typeof(Shop), ("skinSprites", 2), ("propSprites", 2));
-        Prefab("giftPanel", typeof(Gift), ("boxSprs", 3), ("iconSprs", 2), ("boxes", 3));
-        Prefab("addCoinPanel", typeof(AddCoin));
-    }
-
-    static void Prefab(string path, Type script, params (string field, int length)[] arrays)
-    {
-        GameObject prefab = (GameObject)Resources.Load(path);
-        Component c = prefab.AddComponent(script);
-        foreach ((string field, int length) a in arrays)
-        {
-            FieldInfo f = script.GetField(a.field);
-            Type element = f.FieldType.GetElementType();
-            Array array = Array.CreateInstance(element, a.length);
-            for (int i = 0; i < a.length; i++)
-            {
-                array.SetValue(element == typeof(Transform) ? prefab.transform.Find(a.field + "/" + a.field + i) : Resources.Load(a.field + i, element), i);
-            }
-            f.SetValue(c, array);
-        }
-    }
-
     /// <summary>The ads settings as the config server would have cached them.</summary>
     static void Config(params string[] fromTo)
     {
@@ -58,7 +30,6 @@ public class ArenaTests : GameTest
         return GameHost.FindAny(name);
     }
 
-    /// <summary>An object under the Canvas, shown or hidden.</summary>
     static GameObject Child(string path)
     {
         return Find("Canvas").transform.Find(path).gameObject;
@@ -69,9 +40,9 @@ public class ArenaTests : GameTest
         return Find(name).GetComponent<Text>().text;
     }
 
-    static void Click(string objectName, string method, string arg = null)
+    static void Click(string objectName, string method)
     {
-        Assert.StartsWith("clicked", GameHost.Click(objectName, method, arg));
+        Assert.StartsWith("clicked", GameHost.Click(objectName, method, null));
         Wait(0.1f);
     }
 
@@ -100,8 +71,7 @@ public class ArenaTests : GameTest
         Click("Canvas", "OnSet");
         Click("Canvas", "OnNoAD");
         Click("Canvas", "OnRestore");
-        Assert.Equal(new[] { "GotoRateApp", "ShowChargingBoostAlert", "Startpurchase colorballs.noad", "Restore" },
-            DDJni.Calls.FindAll(c => c == "GotoRateApp" || c == "ShowChargingBoostAlert" || c.StartsWith("Startpurchase") || c == "Restore"));
+        Assert.Equal(new[] { "GotoRateApp", "ShowChargingBoostAlert", "Startpurchase colorballs.noad", "Restore" }, DDJni.Calls.Skip(DDJni.Calls.Count - 4));
         Assert.Equal(1, PlayerPrefs.GetInt("ClickedRate"));
         Assert.False(Child("rateArrow").activeSelf);
         Assert.Null(Platform.UnityMessenger.iapLisener);

@@ -233,7 +233,8 @@ public class BackgroundTests : GameTest
         Assert.Contains("\"playtimes\":1,\"passtimes\":1,", PlayerPrefs.GetString("SaGameConfig"));
 
         // A loss on the next level: one failure and a few seconds of play (gdt_interad 3,
-        // gtt_interad 120 s by default) keep the interstitial off, so the long lose dialog opens.
+        // gtt_interad 120 s by default) keep the interstitial off: the long lose and retry dialogs
+        // open and no second interstitial shows.
         GameHost.Click("prefabWinL(Clone)", "OnNext", null);
         Wait(0.5f);
         GameHost.Click("prefabTargetL(Clone)", "OnPlay", null);
@@ -242,7 +243,10 @@ public class BackgroundTests : GameTest
         Wait(2f);
         GameHost.Click("prefabRebornL(Clone)", "OnClose", null);
         Wait(0.5f);
-        Assert.NotNull(GameHost.FindAny("prefabLoseL(Clone)"));
+        GameHost.Click("prefabLoseL(Clone)", "OnClose", null);
+        Wait(1f);
+        Assert.NotNull(GameHost.FindAny("prefabRetryL(Clone)"));
+        Assert.Single(DDJni.Calls, c => c.StartsWith("ShowInterstitial") || c.StartsWith("ShowInterstritialOnly"));
         Assert.Contains("\"playtimes\":2,\"passtimes\":1,", PlayerPrefs.GetString("SaGameConfig"));
         Assert.Contains("\"failureInterstitial\":1", PlayerPrefs.GetString("SaGameConfig"));
 
@@ -250,6 +254,25 @@ public class BackgroundTests : GameTest
         Restart();
         Assert.Equal(2, SaGameConfig.Current.playtimes);
         Assert.Equal(1, SaGameConfig.Current.passtimes);
+        NoErrors();
+    }
+
+    [Fact]
+    public void AnArenaRoundCountsItsAdPauseFromItsStart()
+    {
+        Global.isSingle = false;
+        Global.isGuide = false;
+        Load("arena");
+
+        // After one jump the ball falls off the board; one short round is neither freqCB (3)
+        // rounds nor secondsCB (120 s) long, so the result screen shows no ad.
+        EngineHost.SetKey(KeyCode.W, true);
+        EngineHost.Frame(GameHost.FrameTime);
+        EngineHost.SetKey(KeyCode.W, false);
+        Wait(8f);
+        Assert.Equal("end", Application.loadedLevelName);
+        Wait(1f);
+        Assert.DoesNotContain(DDJni.Calls, c => c.StartsWith("LoadChartBoost") || c.StartsWith("ShowInterstritialOnly"));
         NoErrors();
     }
 
