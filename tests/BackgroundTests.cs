@@ -12,14 +12,8 @@ using Xunit;
 /// </summary>
 public class BackgroundTests : GameTest
 {
-    public BackgroundTests()
-    {
-        NewProcess();
-    }
-
     /// <summary>
-    /// A new process holds no SaGameData, no native ad count and no dialog listeners yet (GameTest
-    /// does not clear these statics).
+    /// A new process holds no SaGameData, no native ad count and no dialog listeners yet.
     /// </summary>
     static void NewProcess()
     {

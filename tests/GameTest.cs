@@ -39,7 +39,7 @@ public abstract class GameTest : IDisposable
         if (statics == null)
         {
             statics = new Dictionary<FieldInfo, object>();
-            foreach (Type type in new[] { typeof(Global), typeof(Ball), typeof(NetMgr), typeof(UIMgr) })
+            foreach (Type type in new[] { typeof(Global), typeof(Ball), typeof(NetMgr), typeof(UIMgr), typeof(SaGameData), typeof(SaNativeDlg), typeof(SaDialog) })
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 {

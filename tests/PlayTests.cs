@@ -9,19 +9,6 @@ public class PlayTests : GameTest
     GameObject player;
     Ball ball;
 
-    public PlayTests()
-    {
-        // GameTest's type-initializer call leaves Global's statics as the last test left them.
-        Global.levelNO = 1;
-        Global.isSingle = true;
-        Global.isGuide = false;
-        Global.shieldNum = 0;
-        Global.rebornNO = 0;
-        Global.eatCoins = 0;
-        Global.canTouchBall = true;
-        Ball.initSpeedY = 3;
-    }
-
     void Open()
     {
         GameHost.Start();
