@@ -32,7 +32,7 @@ public static class DGSta
     }
 
     /// <summary>
-    /// Starts the session and counts one more app open, kept across runs.
+    /// Starts the analytics and counts one more app open, kept across runs.
     /// </summary>
     public static void Start(string name)
     {
