@@ -56,6 +56,10 @@ public class EconomyTests : GameTest
         Click("prefabBuyCoin(Clone)", "OnBuy3");
         Assert.Equal(new[] { "Startpurchase ballmania.coin1", "Startpurchase ballmania.coin2", "Startpurchase ballmania.coin3" },
             DDJni.Calls.Where(c => c.StartsWith("Startpurchase")));
+        DDJni.iapSupported = false;
+        Click("prefabBuyCoin(Clone)", "OnBuy2");
+        Assert.Equal(3, DDJni.Calls.Count(c => c.StartsWith("Startpurchase")));
+        Assert.Contains(DDJni.Calls, c => c.StartsWith("ShowSystemAlert Sorry"));
         Assert.Equal(0, PlayerPrefs.GetInt("PlayerCoin"));
         Assert.Null(Find("prefabCommonPanel(Clone)"));
 

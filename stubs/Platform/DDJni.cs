@@ -213,9 +213,14 @@ public static class DDJni
     }
 
     // In-app purchases
+    /// <summary>
+    /// Whether the device can buy; only a test's own call turns it off.
+    /// </summary>
+    public static bool iapSupported = true;
+
     public static bool IsIAPSupported()
     {
-        return true;
+        return iapSupported;
     }
 
     /// <summary>
@@ -284,6 +289,7 @@ public static class DDJni
     {
         Calls.Clear();
         paidSkus.Clear();
+        iapSupported = true;
         banner = new DDBannerData();
     }
 
