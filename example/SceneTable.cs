@@ -228,13 +228,7 @@ public static class SceneTable
             foreach (KeyValuePair<string, int> a in e.arrays)
             {
                 FieldInfo field = FieldOf(go, a.Key, out Component c);
-                Type element = field.FieldType.GetElementType();
-                Array array = Array.CreateInstance(element, a.Value);
-                for (int i = 0; i < a.Value; i++)
-                {
-                    array.SetValue(Resources.Load(field.Name + i, element), i);
-                }
-                field.SetValue(c, array);
+                Blanks(c, a.Value, field.Name);
             }
             foreach (KeyValuePair<string, object> v in e.values)
             {
