@@ -1,5 +1,5 @@
 // The start: does what Unity's player does for the game (loads the first scene, runs frames, passes
-// taps and button clicks on) and prints the scene tree.
+// taps, key presses and button clicks on) and prints the scene tree.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,6 +39,14 @@ public static class GameHost
             case "tap":
                 Tap();
                 break;
+            case "key":
+                if (words.Length < 2 || !Enum.TryParse(words[1], out KeyCode key))
+                {
+                    print("usage: key KEY (W, A, D, Escape, ...)");
+                    return true;
+                }
+                Key(key);
+                break;
             case "click":
                 if (words.Length < 3)
                 {
@@ -46,6 +54,15 @@ public static class GameHost
                     return true;
                 }
                 print(Click(words[1], words[2], words.Length > 3 ? words[3] : null));
+                EngineHost.Run(0.5f, FrameTime);
+                break;
+            case "type":
+                if (words.Length < 2)
+                {
+                    print("usage: type OBJECT [TEXT]");
+                    return true;
+                }
+                print(TypeText(words[1], string.Join(" ", words, 2, words.Length - 2)));
                 EngineHost.Run(0.1f, FrameTime);
                 break;
             case "load":
@@ -60,7 +77,7 @@ public static class GameHost
                 EngineHost.Quit();
                 return false;
             default:
-                print("commands: wait N | tap | click OBJECT METHOD [ARG] | load SCENE | show | quit");
+                print("commands: wait N | tap | key KEY | click OBJECT METHOD [ARG] | type OBJECT [TEXT] | load SCENE | show | quit");
                 return true;
         }
         foreach (Exception e in EngineHost.Errors)
@@ -80,6 +97,28 @@ public static class GameHost
         EngineHost.Frame(FrameTime);
     }
 
+    /// <summary>A key press: down for one frame, then let go.</summary>
+    public static void Key(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.Frame(FrameTime);
+        EngineHost.SetKey(key, false);
+        EngineHost.Frame(FrameTime);
+    }
+
+    /// <summary>Typing into the named object's input field.</summary>
+    public static string TypeText(string objectName, string text)
+    {
+        GameObject go = FindAny(objectName);
+        InputField field = go == null ? null : Array.Find(go.GetComponents<Component>(), c => c is InputField) as InputField;
+        if (field == null)
+        {
+            return "no input field " + objectName;
+        }
+        field.text = text;
+        return "typed \"" + text + "\" into " + objectName;
+    }
+
     /// <summary>What a UI button's OnClick does: calls the handler on the named object.</summary>
     public static string Click(string objectName, string method, string arg)
     {
@@ -96,6 +135,10 @@ public static class GameHost
                 if (m == null)
                 {
                     continue;
+                }
+                if (!SceneTable.CanClick(script, method))
+                {
+                    return "refused " + objectName + "." + method + ": its button is hidden, disabled or not interactable";
                 }
                 ParameterInfo[] ps = m.GetParameters();
                 object[] args = new object[ps.Length];

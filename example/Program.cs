@@ -1,7 +1,8 @@
-// Runs the game in a console: starts it, then takes typed lines (wait N, tap, click OBJECT METHOD [ARG],
-// load SCENE, show, quit) and prints what changed in the scene tree after each.
+// Runs the game in a console: starts it, then takes typed lines (wait N, tap, key KEY, click OBJECT
+// METHOD [ARG], type OBJECT [TEXT], load SCENE, show, quit) and prints what changed in the scene tree after each.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class Program
 {
@@ -13,7 +14,7 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            if (!GameHost.Execute(line, Console.WriteLine))
+            if (!GameHost.Execute(line, Console.WriteLine) || EngineHost.QuitRequested)
             {
                 break;
             }

@@ -18,6 +18,10 @@ public static class SceneTable
         public Dictionary<string, int> arrays = new Dictionary<string, int>();
         /// <summary>Serialized values the scene sets: "Script.field" = value.</summary>
         public Dictionary<string, object> values = new Dictionary<string, object>();
+        /// <summary>Serialized references to children of the object: "Script.field" = child path.</summary>
+        public Dictionary<string, string> children = new Dictionary<string, string>();
+        /// <summary>The object starts hidden.</summary>
+        public bool hidden;
     }
 
     static Entry E(string path, params Type[] scripts)
@@ -44,6 +48,18 @@ public static class SceneTable
         return e;
     }
 
+    static Entry Child(this Entry e, string field, string path)
+    {
+        e.children[field] = path;
+        return e;
+    }
+
+    static Entry Hidden(this Entry e)
+    {
+        e.hidden = true;
+        return e;
+    }
+
     /// <summary>Every scene holds SaInit, which builds the persistent Global object once.</summary>
     static Entry Init()
     {
@@ -67,7 +83,9 @@ public static class SceneTable
         Scene(Global.sceneSingleLevel, Init(), Camera(), E("Canvas", typeof(Level)),
             E("Canvas/mapPanel", typeof(LevelPanel)).With("LevelPanel.mapPrefabs", 2),
             E("Canvas0"), E("Canvas0/mapPanel", typeof(LevelPanel)).With("LevelPanel.mapPrefabs", 2).Set("LevelPanel.isBg", true),
-            E("Canvas/heartButton", typeof(Heart)), E("Canvas/coinButton", typeof(SingleCoin)), E("Canvas/starButton", typeof(Star))),
+            E("Canvas/heartButton", typeof(Heart)).Child("Heart.numText", "num").Child("Heart.timeText", "time"),
+            E("Canvas/coinButton", typeof(SingleCoin)).Child("SingleCoin.numText", "num"), E("Canvas/starButton", typeof(Star)).Child("Star.numText", "num")),
+        Scene(Global.sceneSingleStory, Init(), Camera(), E("Canvas", typeof(SingleStory)).Child("SingleStory.doneButton", "doneButton"), E("Canvas/doneButton").Hidden()),
         Scene(Global.sceneSingleLoading, Init(), Camera(), E("Canvas", typeof(Loading)), E("Canvas/loadPanel", typeof(LoadPanel))),
         Scene("singleChapter", Init(), Camera(), E("Canvas", typeof(RunLevel)), E("Canvas/levelPanel", typeof(RunLevelPanel))),
         Scene("singleGame", Init(), Camera(), E("SingleManager", typeof(SingleManager)).With("SingleManager.gridPrefabs", 2),
@@ -95,6 +113,11 @@ public static class SceneTable
         EngineHost.SceneLoader = Build;
         FlopPrefab();
         ArenaPrefabs();
+        // The second map, levels 11 to 30, lies under a cloud, hidden and still until the map starts it.
+        GameObject cloud = (Resources.Load("mapPrefabs1", typeof(GameObject)) as GameObject).transform.Find("fg_cloud").gameObject;
+        cloud.SetActive(false);
+        cloud.GetComponent<Motion>().enabled = false;
+        cloud.GetComponent<MoveLoop>().enabled = false;
     }
 
     /// <summary>The arena's Resources panels: their scripts and the arrays those index.</summary>
@@ -143,6 +166,7 @@ public static class SceneTable
             ui.prefabLightBall.AddComponent<LightBall>();
             Blanks(ui.prefabGuideNote.AddComponent<GuideNotePanel>(), 4, "dialogSprites");
             Blanks(ui, 20, "missionIcons");
+            Blanks(ui, 3, "diamondsSp");
             ui.prefabMission.AddComponent<Mission>();
             GameObject panel = ui.prefabMission.transform.Find("popBox/panel").gameObject;
             panel.AddComponent<UITableView>().content = (RectTransform)panel.transform.Find("content");
@@ -193,6 +217,27 @@ public static class SceneTable
         }
     }
 
+    /// <summary>
+    /// Whether a player can press the button whose OnClick calls the handler, as the prefabs wire
+    /// them: the script's field named WORDButton whose word the handler's name holds (watchButton
+    /// calls OnWatchVideo). A hidden, disabled or non-interactable button takes no press.
+    /// </summary>
+    public static bool CanClick(MonoBehaviour script, string handler)
+    {
+        foreach (FieldInfo field in script.GetType().GetFields())
+        {
+            string word = field.Name.EndsWith("Button") ? field.Name.Substring(0, field.Name.Length - "Button".Length) : "";
+            object value = field.GetValue(script);
+            GameObject go = value is Component c ? c.gameObject : value as GameObject;
+            if (word.Length > 0 && go != null && handler.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                Button[] buttons = go.GetComponentsInChildren<Button>(true);
+                return go.activeSelf && Array.TrueForAll(buttons, b => b.enabled && b.interactable);
+            }
+        }
+        return true;
+    }
+
     /// <summary>Makes the roots of a scene with their scripts; the engine wakes them.</summary>
     public static void Build(string sceneName)
     {
@@ -234,6 +279,16 @@ public static class SceneTable
             {
                 FieldInfo field = FieldOf(go, v.Key, out Component c);
                 field.SetValue(c, v.Value);
+            }
+            foreach (KeyValuePair<string, string> v in e.children)
+            {
+                FieldInfo field = FieldOf(go, v.Key, out Component c);
+                GameObject child = go.transform.Find(v.Value).gameObject;
+                field.SetValue(c, field.FieldType == typeof(GameObject) ? child : child.AddComponent(field.FieldType));
+            }
+            if (e.hidden)
+            {
+                go.SetActive(false);
             }
         }
     }

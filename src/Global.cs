@@ -15,6 +15,10 @@ public static class Global
     /// </summary>
     public const string sceneSingleLevel = "singleLevel";
     /// <summary>
+    /// The intro story (SingleStory), shown before the map until the tutorial is finished.
+    /// </summary>
+    public const string sceneSingleStory = "singleStory";
+    /// <summary>
     /// The loading screen (Loading, LoadPanel) that shows the level's name and then loads
     /// "singleGame".
     /// </summary>
@@ -343,11 +347,19 @@ public static class Global
 
     /// <summary>
     /// The chapter is the map: the level list's home button and the menu's single button both
-    /// lead to it.
+    /// lead to it, through the intro story while the tutorial is not finished.
     /// </summary>
     public static void LoadSingleChapter(float delay)
     {
-        LoadSingleLevel(delay);
+        if (PlayerPrefs.GetInt("Guided") == 0)
+        {
+            isSingle = true;
+            SceneMgr.Instance.LoadScene(sceneSingleStory, delay);
+        }
+        else
+        {
+            LoadSingleLevel(delay);
+        }
     }
 
     /// <summary>

@@ -90,15 +90,25 @@ public class Level : MonoBehaviour
             ani.state.SetAnimation(0, Global.spiritEmotionNO == 0 ? "jl_normal" : "jl_happy", true);
         }
 
-        // Once a level is passed and every opened mission is finished, the map opens the next
-        // mission that no finished mission's dialogs open (SaUIMgr._ShowDialog chains the rest).
+        // A new player meets story dialog 1 (to the tutorial) until the tutorial is finished, then
+        // dialog 2 (the name) until a name is entered. After that, once a level is passed and every
+        // opened mission is finished, the map opens the next mission that no finished mission's
+        // dialogs open (SaUIMgr._ShowDialog chains the rest).
         bool missionsDone = true;
         for (int i = 1; i <= Global.missionContents.Length; i++)
         {
             missionsDone &= PlayerPrefs.GetInt("MissionOpen" + i) == 0 || PlayerPrefs.GetInt("MissionFinish" + i) == 1;
         }
         activateNO = System.Array.Find(new int[] { 1, 3, 4, 9, 10, 12, 14, 15, 18, 20 }, no => PlayerPrefs.GetInt("MissionOpen" + no) == 0);
-        if (missionsDone && PlayerPrefs.GetInt("LatestLevel") > 0)
+        if (PlayerPrefs.GetInt("Guided") == 0)
+        {
+            SaUIMgr.Current.ShowDialog(new int[] { 1 });
+        }
+        else if (PlayerPrefs.GetInt("EnterName") == 0)
+        {
+            SaUIMgr.Current.ShowDialog(new int[] { 2 });
+        }
+        else if (missionsDone && PlayerPrefs.GetInt("LatestLevel") > 0)
         {
             StartCoroutine(_ShowActivateMissionDialog(1f));
         }

@@ -1260,6 +1260,7 @@ public class SaUIMgr : MonoBehaviour {
 	public void ActivateMission (int activateNO) {
 		if (activateNO > 0) {
 			PlayerPrefs.SetInt("MissionOpen" + activateNO, 1);
+			RefreshUI (RefreshUIType.Stars);
 			DoMissionTint (activateNO, true);
 			SpawnLightBall (2);
 			ShowEmptyPanel (3);

@@ -37,6 +37,10 @@ public class SingleMain : MonoBehaviour {
     /// show.
     /// </summary>
     void Update() {
+        // The back key opens the exit dialog, unless it is open already.
+        if (Input.GetKeyDown(KeyCode.Escape) && Exit.current == null) {
+            SaUIMgr.Current.ShowExit(SaNativeDlg.HasNativeAd(true));
+        }
         if (!moreButton.activeSelf) {
             timer += Time.deltaTime;
             if (timer >= 1) {

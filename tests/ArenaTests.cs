@@ -92,6 +92,7 @@ public class ArenaTests : GameTest
     [Fact]
     public void PlayGoesToTheTutorialFirstThenThroughTheStartInterstitialByTheSettings()
     {
+        NewPlayer();
         Load("lobby");
         Find("nameField").GetComponent<InputField>().text = "Ann";
         Click("Canvas", "OnGame");

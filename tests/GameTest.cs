@@ -9,7 +9,8 @@ using Xunit;
 
 /// <summary>
 /// Each test starts on a fresh engine, fresh PlayerPrefs file, fresh SDK stand-in and fresh game
-/// statics, as a new install would.
+/// statics, as a new install would, but for a player who has met the intro, the tutorial and the
+/// name (NewPlayer clears that).
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -21,6 +22,8 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("SA_APPCONFIG_PATH", null);
         EngineHost.Reset();
         EngineHost.ReloadPlayerPrefs();
+        PlayerPrefs.SetInt("Guided", 1);
+        PlayerPrefs.SetInt("EnterName", 1);
         SaAppConfig.Reload();
         Platform.TestReset();
         Servers.WebServers.Clear();
@@ -62,6 +65,13 @@ public abstract class GameTest : IDisposable
                 pair.Key.SetValue(null, pair.Value is Array array ? array.Clone() : pair.Value);
             }
         }
+    }
+
+    /// <summary>A player who has not finished the tutorial nor given a name.</summary>
+    protected static void NewPlayer()
+    {
+        PlayerPrefs.SetInt("Guided", 0);
+        PlayerPrefs.SetInt("EnterName", 0);
     }
 
     /// <summary>Runs the game for that many seconds of frames.</summary>

@@ -26,6 +26,7 @@ public class GuideTests : GameTest
     [Fact]
     public void PlayFromTheLobbyRunsTheArenaTutorialByItsDiamondsAndItsEndMarksGuidedAndOpensTheLevels()
     {
+        NewPlayer();
         Load("lobby");
         GameObject.Find("nameField").GetComponent<InputField>().text = "Ann";
         GameHost.Click("Canvas", "OnGame", null);
@@ -62,6 +63,7 @@ public class GuideTests : GameTest
     [Fact]
     public void ABallThatDiesInTheTutorialComesBackAfterTwoSecondsAndTheTutorialGoesOn()
     {
+        NewPlayer();
         Load("lobby");
         GameHost.Click("Canvas", "OnGame", null);
         Wait(1f);

@@ -138,8 +138,11 @@ public class MissionStoryGuideTests : GameTest
         Wait(1f);
 
         Assert.Equal(new[] { 4 }, Story.dialogNOs);
+        Assert.False(Find("Canvas/starButton").GetComponent<Star>().tintGO.activeSelf);
         TapThrough();
         Assert.Equal(1, PlayerPrefs.GetInt("MissionOpen1"));
+        // The star counter lights at once: the new mission is affordable.
+        Assert.True(Find("Canvas/starButton").GetComponent<Star>().tintGO.activeSelf);
         Assert.True(Find("Canvas/semiBlack").activeSelf);
         Assert.True(Find("Canvas/starButton/arrow").activeSelf);
         Assert.Equal("Here has recorded the energy stars you have collected and plot tasks as you challenged the level.", Find("Canvas/prefabGuideNote(Clone)").GetComponent<GuideNotePanel>().noteText.text);
@@ -164,6 +167,30 @@ public class MissionStoryGuideTests : GameTest
         Assert.Equal(new[] { 10 }, Story.dialogNOs);
         TapThrough();
         Assert.Equal(1, PlayerPrefs.GetInt("MissionOpen3"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ANewPlayerMeetsTheIntroThenTheMapAsksForTheTutorialThenForTheName()
+    {
+        NewPlayer();
+        GameHost.Start();
+        GameHost.Click("Canvas", "OnSingle", null);
+        Wait(1f);
+        Assert.Equal(Global.sceneSingleStory, Application.loadedLevelName);
+        Wait(3f);
+        GameHost.Click("Canvas", "OnDone", null);
+        Wait(1f);
+        Assert.Equal(Global.sceneSingleLevel, Application.loadedLevelName);
+        Assert.Equal(new[] { 1 }, Story.dialogNOs);
+
+        PlayerPrefs.SetInt("Guided", 1);
+        Map();
+        Assert.Equal(new[] { 2 }, Story.dialogNOs);
+
+        PlayerPrefs.SetInt("EnterName", 1);
+        Map();
+        Assert.Null(Story);
         NoErrors();
     }
 
@@ -231,6 +258,7 @@ public class MissionStoryGuideTests : GameTest
     [Fact]
     public void TheSingleTutorialTeachesUpLeftAndRightThenMarksGuidedAndOpensTheMap()
     {
+        NewPlayer();
         GameHost.Start();
         GameHost.Click("Canvas", "OnGuide", null);
         Wait(1f);

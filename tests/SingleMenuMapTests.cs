@@ -99,9 +99,27 @@ public class SingleMenuMapTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("InitedSkinPos"));
         Assert.Equal(10, PlayerPrefs.GetInt("Hearts"));
 
+        // After the reset the player is new again: the single mode opens with the intro.
         GameHost.Click("Canvas", "OnSingle", null);
         Wait(1f);
-        Assert.Equal(Global.sceneSingleLevel, Application.loadedLevelName);
+        Assert.Equal(Global.sceneSingleStory, Application.loadedLevelName);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheBackKeyOnTheMenuOpensOneExitDialogWhoseNoClosesItAndYesQuits()
+    {
+        GameHost.Start();
+        GameHost.Key(KeyCode.Escape);
+        GameHost.Key(KeyCode.Escape);
+        Assert.Single(EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<Exit>()));
+
+        GameHost.Click("prefabExitL(Clone)", "OnNo", null);
+        Wait(0.1f);
+        Assert.Null(Exit.current);
+        GameHost.Key(KeyCode.Escape);
+        GameHost.Click("prefabExitL(Clone)", "OnYes", null);
+        Assert.True(EngineHost.QuitRequested);
         NoErrors();
     }
 
@@ -216,15 +234,8 @@ public class SingleMenuMapTests : GameTest
         GameObject CloudOfLoadedMap(int star)
         {
             PlayerPrefs.SetInt("LevelStar10", star);
-            Application.LoadLevel(Global.sceneSingleLevel);
-            EngineHost.Frame(0f);
-            GameObject prefab = GameObject.Find("Canvas/mapPanel").GetComponent<LevelPanel>().mapPrefabs[0];
-            GameObject cloud = prefab.transform.Find("fg_cloud").gameObject;
-            cloud.SetActive(false);
-            cloud.GetComponent<Motion>().enabled = false;
-            cloud.GetComponent<MoveLoop>().enabled = false;
-            Wait(0.2f);
-            return Child("Canvas/mapPanel/content/map1", "fg_cloud");
+            Load(Global.sceneSingleLevel);
+            return Child("Canvas/mapPanel/content/map2", "fg_cloud");
         }
 
         GameObject moving = CloudOfLoadedMap(0);
