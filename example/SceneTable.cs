@@ -92,9 +92,10 @@ public static class SceneTable
             E("Canvas", typeof(MusicStatus), typeof(AudioSource)), Player()),
         Scene(Global.sceneSingleGuide, Guide()),
         Scene(Global.sceneGuide, Guide()),
-        Scene("lobby", Init(), Camera(), E("Canvas", typeof(Lobby))),
-        Scene("diff", Init(), Camera(), E("Canvas")),
-        Scene("arena", Init(), Camera(), E("GameManager", typeof(GameManager)).With("GameManager.obstaclePrefabs", 11).With("GameManager.chestPrefabs", 4).With("GameManager.haloPrefabs", 3), E("Canvas"), Player()),
+        Scene("lobby", Init(), Camera(), E("Canvas", typeof(Lobby)), E("Canvas/coinButton", typeof(Coin))),
+        Scene("diff", Init(), Camera(), E("Canvas", typeof(Diff))),
+        Scene(Global.sceneArena, Init(), Camera(), E("GameManager", typeof(GameManager)).With("GameManager.obstaclePrefabs", 11).With("GameManager.chestPrefabs", 4).With("GameManager.haloPrefabs", 3), E("Canvas"), Player(),
+            E("Canvas/starFg1").Hidden(), E("Canvas/starFg2").Hidden(), E("Canvas/starFg3").Hidden()),
         Scene("end", Init(), Camera(), E("Canvas", typeof(GameEnd))),
         Scene("replay", Init(), Camera(), E("Canvas")),
     };

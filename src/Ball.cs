@@ -387,7 +387,10 @@ public class Ball : MonoBehaviour {
                 SetColor(GetOtherColor(curColor));
             }
             //穿越颜色光圈
-            SingleManager.Instance.RemoveProp(other.gameObject, true);
+            if (Global.isSingle)
+                SingleManager.Instance.RemoveProp(other.gameObject, true);
+            else
+                GameManager.Instance.RecycleBucket(other.gameObject);
             PlayPropSound();
             //访问结尾计数
             AddEndCount(2);

@@ -31,6 +31,11 @@ public static class Global
     /// The tutorial of the arena mode: GameManager with isGuide set and isSingle cleared.
     /// </summary>
     public const string sceneGuide = "guide";
+    /// <summary>
+    /// The arena round: GameManager with isGuide and isSingle cleared, at the difficulty chosen
+    /// in "diff".
+    /// </summary>
+    public const string sceneArena = "arena";
     #endregion
 
     #region state

@@ -7,9 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The arena mode: lobby, daily award, arena shop and gift, the round and its result. Nothing in
-/// src loads "lobby", and the "diff" scene that picks the difficulty holds no script, so the lobby
-/// and the arena open as the editor opens them, the arena after what "diff" would have set.
+/// The arena mode: lobby, daily award, arena shop and gift, the difficulty choice, the round and
+/// its result. Nothing in src loads "lobby", so it opens as the editor opens it.
 /// </summary>
 public class ArenaTests : GameTest
 {
@@ -40,9 +39,9 @@ public class ArenaTests : GameTest
         return Find(name).GetComponent<Text>().text;
     }
 
-    static void Click(string objectName, string method)
+    static void Click(string objectName, string method, string arg = null)
     {
-        Assert.StartsWith("clicked", GameHost.Click(objectName, method, null));
+        Assert.StartsWith("clicked", GameHost.Click(objectName, method, arg));
         Wait(0.1f);
     }
 
@@ -213,22 +212,36 @@ public class ArenaTests : GameTest
         NoErrors();
     }
 
-    /// <summary>What the "diff" scene sets before it opens the arena.</summary>
+    /// <summary>The "diff" scene's button of that difficulty, which opens the arena.</summary>
     static GameObject OpenArena(int diffNO)
     {
-        Global.isSingle = false;
-        Global.isGuide = false;
-        Global.diffNO = diffNO;
-        Load("arena");
+        Load("diff");
+        Click("Canvas", "OnDiff", diffNO.ToString());
+        Wait(0.5f);
         return Find("player");
     }
 
     static void Jump(KeyCode key = KeyCode.W)
     {
-        EngineHost.SetKey(key, true);
-        EngineHost.Frame(GameHost.FrameTime);
-        EngineHost.SetKey(key, false);
-        EngineHost.Frame(GameHost.FrameTime);
+        GameHost.Key(key);
+    }
+
+    [Fact]
+    public void TheDifficultyChosenAfterTheTutorialStartsAnArenaRoundOfIt()
+    {
+        Load("lobby");
+        Click("Canvas", "OnGuide");
+        Wait(0.5f);
+        Click("GameManager", "OnGuideFinished");
+        Assert.Equal("diff", Application.loadedLevelName);
+
+        Click("Canvas", "OnDiff", "2");
+        Wait(0.5f);
+        Assert.Equal(Global.sceneArena, Application.loadedLevelName);
+        Assert.Equal(2, Global.diffNO);
+        Assert.False(Global.isSingle || Global.isGuide);
+        Assert.Equal(Global.maxBuckets, GameManager.Instance.bucketList.Count);
+        NoErrors();
     }
 
     [Fact]
@@ -282,11 +295,6 @@ public class ArenaTests : GameTest
         GameObject rock = new GameObject("rock");
         rock.layer = LayerMask.NameToLayer("obstacle");
         rock.AddComponent<CircleCollider2D>();
-        // The scene holds the lit stars hidden.
-        for (int i = 1; i <= 3; i++)
-        {
-            Child("starFg" + i).SetActive(false);
-        }
 
         Jump();
         EngineHost.Trigger(player, diamond.GetComponent<CircleCollider2D>(), true);
@@ -314,6 +322,26 @@ public class ArenaTests : GameTest
         // Left alone, the ball falls off the board.
         Wait(5f);
         Assert.Equal("end", Application.loadedLevelName);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABucketTakesTheBallsColourCountsAndComesBackInAnotherSlot()
+    {
+        GameObject player = OpenArena(1);
+        GameObject bucket = GameManager.Instance.bucketList[0];
+        string name = bucket.name;
+        bucket.layer = LayerMask.NameToLayer("bucket");
+        bucket.GetComponent<Segment>().color = 2;
+
+        Jump();
+        EngineHost.Trigger(player, bucket.GetComponent<CircleCollider2D>(), true);
+        Wait(0.1f);
+        Assert.Equal(2, player.GetComponent<Segment>().color);
+        Assert.Equal(1, Global.endCount[2]);
+        Assert.True(bucket == null);
+        Assert.Equal(Global.maxBuckets, GameManager.Instance.bucketList.Count);
+        Assert.DoesNotContain(GameManager.Instance.bucketList, b => b.name == name);
         NoErrors();
     }
 
@@ -352,6 +380,29 @@ public class ArenaTests : GameTest
         NetMgr.Instance.GetScoreInfo(null, null);
         Wait(0.1f);
         Assert.Contains("\"diff1\":{\"score\":10,\"rank\":1", Global.scoreInfoStr);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ASecondRoundsResultCreditsOnlyItsOwnCountsAndLife()
+    {
+        Servers.ScoreServer.Start();
+        GameObject player = OpenArena(1);
+        GameObject diamond = GameManager.Instance.obstacleList[0].transform.Find("diamond").gameObject;
+        diamond.layer = LayerMask.NameToLayer("diamond");
+        Jump();
+        EngineHost.Trigger(player, diamond.GetComponent<CircleCollider2D>(), true);
+        Wait(5f);
+        Assert.Equal("end", Application.loadedLevelName);
+        Assert.Equal(1, PlayerPrefs.GetInt("PlayerCoin"));
+
+        OpenArena(1);
+        Jump();
+        Wait(5f);
+        Assert.Equal("end", Application.loadedLevelName);
+        Assert.Equal("0", Text("totalBg/text"));
+        Assert.Equal(1, PlayerPrefs.GetInt("PlayerCoin"));
+        Assert.Equal(1, Global.playerHighestLife);
         NoErrors();
     }
 }
