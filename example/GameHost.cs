@@ -48,12 +48,12 @@ public static class GameHost
                 Key(key);
                 break;
             case "click":
-                if (words.Length < 3)
+                if (words.Length < 2)
                 {
-                    print("usage: click OBJECT METHOD [ARG]");
+                    print("usage: click PATH | click OBJECT METHOD [ARG]");
                     return true;
                 }
-                print(Click(words[1], words[2], words.Length > 3 ? words[3] : null));
+                print(words.Length == 2 ? Press(words[1]) : Click(words[1], words[2], words.Length > 3 ? words[3] : null));
                 EngineHost.Run(0.5f, FrameTime);
                 break;
             case "type":
@@ -77,7 +77,7 @@ public static class GameHost
                 EngineHost.Quit();
                 return false;
             default:
-                print("commands: wait N | tap | key KEY | click OBJECT METHOD [ARG] | type OBJECT [TEXT] | load SCENE | show | quit");
+                print("commands: wait N | tap | key KEY | click PATH | click OBJECT METHOD [ARG] | type OBJECT [TEXT] | load SCENE | show | quit");
                 return true;
         }
         foreach (Exception e in EngineHost.Errors)
@@ -119,7 +119,44 @@ public static class GameHost
         return "typed \"" + text + "\" into " + objectName;
     }
 
-    /// <summary>What a UI button's OnClick does: calls the handler on the named object.</summary>
+    /// <summary>A tap on the Button of the object at that path: its onClick listeners run.</summary>
+    public static string Press(string path)
+    {
+        List<Transform> all = new List<Transform>();
+        foreach (GameObject root in EngineHost.Roots)
+        {
+            Collect(root.transform, all);
+        }
+        List<Transform> matches = all.FindAll(t => ("/" + PathOf(t)).EndsWith("/" + path));
+        Transform found = matches.Find(t => t.gameObject.activeInHierarchy) ?? (matches.Count > 0 ? matches[0] : null);
+        Button button = found == null ? null : Array.Find(found.GetComponents<Component>(), c => c is Button) as Button;
+        if (button == null)
+        {
+            return "no button " + path;
+        }
+        if (!found.gameObject.activeInHierarchy || !SceneTable.CanPress(found.gameObject))
+        {
+            return "refused " + path + ": the button is hidden, disabled or not interactable";
+        }
+        button.onClick.Invoke();
+        return "pressed " + path;
+    }
+
+    static void Collect(Transform t, List<Transform> all)
+    {
+        all.Add(t);
+        foreach (Transform child in t)
+        {
+            Collect(child, all);
+        }
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    /// <summary>What a UI button's OnClick does: calls the (public) handler on the named object.</summary>
     public static string Click(string objectName, string method, string arg)
     {
         GameObject go = FindAny(objectName);
@@ -131,7 +168,7 @@ public static class GameHost
         {
             for (Type t = script.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
                 if (m == null)
                 {
                     continue;
@@ -142,9 +179,16 @@ public static class GameHost
                 }
                 ParameterInfo[] ps = m.GetParameters();
                 object[] args = new object[ps.Length];
-                if (ps.Length == 1)
+                try
                 {
-                    args[0] = ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture);
+                    if (ps.Length == 1)
+                    {
+                        args[0] = ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture);
+                    }
+                }
+                catch (SystemException)
+                {
+                    return "usage: click " + objectName + " " + method + " " + (ps[0].ParameterType.IsEnum ? string.Join("|", Enum.GetNames(ps[0].ParameterType)) : "N");
                 }
                 m.Invoke(script, args);
                 return "clicked " + objectName + "." + method;

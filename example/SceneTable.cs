@@ -76,6 +76,11 @@ public static class SceneTable
         return new[] { Init(), Camera(), E("GameManager", typeof(GameManager)).With("GameManager.obstaclePrefabs", 12).With("GameManager.chestPrefabs", 3).With("GameManager.haloPrefabs", 3), E("Canvas"), Player() };
     }
 
+    static Entry[] LobbyScene()
+    {
+        return new[] { Init(), Camera(), E("Canvas", typeof(Lobby)), E("Canvas/coinButton", typeof(Coin)) };
+    }
+
     /// <summary>Scene name to its objects, in the order of the build's scene list.</summary>
     public static readonly List<KeyValuePair<string, Entry[]>> Scenes = new List<KeyValuePair<string, Entry[]>>
     {
@@ -83,8 +88,7 @@ public static class SceneTable
         Scene(Global.sceneSingleLevel, Init(), Camera(), E("Canvas", typeof(Level)),
             E("Canvas/mapPanel", typeof(LevelPanel)).With("LevelPanel.mapPrefabs", 2),
             E("Canvas0"), E("Canvas0/mapPanel", typeof(LevelPanel)).With("LevelPanel.mapPrefabs", 2).Set("LevelPanel.isBg", true),
-            E("Canvas/heartButton", typeof(Heart)).Child("Heart.numText", "num").Child("Heart.timeText", "time"),
-            E("Canvas/coinButton", typeof(SingleCoin)).Child("SingleCoin.numText", "num"), E("Canvas/starButton", typeof(Star)).Child("Star.numText", "num")),
+            E("Canvas/heartButton", typeof(Heart)), E("Canvas/coinButton", typeof(SingleCoin)), E("Canvas/starButton", typeof(Star))),
         Scene(Global.sceneSingleStory, Init(), Camera(), E("Canvas", typeof(SingleStory)).Child("SingleStory.doneButton", "doneButton"), E("Canvas/doneButton").Hidden()),
         Scene(Global.sceneSingleLoading, Init(), Camera(), E("Canvas", typeof(Loading)), E("Canvas/loadPanel", typeof(LoadPanel))),
         Scene("singleChapter", Init(), Camera(), E("Canvas", typeof(RunLevel)), E("Canvas/levelPanel", typeof(RunLevelPanel))),
@@ -92,12 +96,13 @@ public static class SceneTable
             E("Canvas", typeof(MusicStatus), typeof(AudioSource)), Player()),
         Scene(Global.sceneSingleGuide, Guide()),
         Scene(Global.sceneGuide, Guide()),
-        Scene("lobby", Init(), Camera(), E("Canvas", typeof(Lobby)), E("Canvas/coinButton", typeof(Coin))),
+        Scene("lobby", LobbyScene()),
         Scene("diff", Init(), Camera(), E("Canvas", typeof(Diff))),
         Scene(Global.sceneArena, Init(), Camera(), E("GameManager", typeof(GameManager)).With("GameManager.obstaclePrefabs", 11).With("GameManager.chestPrefabs", 4).With("GameManager.haloPrefabs", 3), E("Canvas"), Player(),
             E("Canvas/starFg1").Hidden(), E("Canvas/starFg2").Hidden(), E("Canvas/starFg3").Hidden()),
         Scene("end", Init(), Camera(), E("Canvas", typeof(GameEnd))),
-        Scene("replay", Init(), Camera(), E("Canvas")),
+        // After an arena round, the screen to play again: the lobby's content.
+        Scene("replay", LobbyScene()),
     };
 
     static KeyValuePair<string, Entry[]> Scene(string name, params Entry[] entries)
@@ -114,6 +119,17 @@ public static class SceneTable
         EngineHost.SceneLoader = Build;
         FlopPrefab();
         ArenaPrefabs();
+        // Each level of the two maps is one segment of some height, which its progress counts.
+        for (int no = 1; no <= 30; no++)
+        {
+            GameObject segment = Resources.Load("levels/lv" + no + "-1") as GameObject;
+            if (Array.Find(segment.GetComponents<Component>(), c => c is LevelData) == null)
+            {
+                LevelData level = segment.AddComponent<LevelData>();
+                level.subLevels = 1;
+                level.offsetY = 10f;
+            }
+        }
         // The second map, levels 11 to 30, lies under a cloud, hidden and still until the map starts it.
         GameObject cloud = (Resources.Load("mapPrefabs1", typeof(GameObject)) as GameObject).transform.Find("fg_cloud").gameObject;
         cloud.SetActive(false);
@@ -173,9 +189,7 @@ public static class SceneTable
             panel.AddComponent<UITableView>().content = (RectTransform)panel.transform.Find("content");
             MissionTableViewCell cell = panel.AddComponent<MissionTableView>().cellPrefab.AddComponent<MissionTableViewCell>();
             cell.iconImage = cell.transform.Find("icon").GetComponent<Image>();
-            cell.missionText = cell.transform.Find("text").GetComponent<Text>();
             cell.finishButton = cell.transform.Find("finishButton").GetComponent<Button>();
-            cell.starNum = cell.transform.Find("starNum").GetComponent<Text>();
             Blanks(ui.prefabBuyCoin.AddComponent<BuyCoinPanel>(), 3, "coinTexts", "moneyTexts");
             Blanks(ui.prefabShop.AddComponent<SingleShop>(), 2, "skinSprites", "propSprites", "popBoxSprites");
         }
@@ -221,10 +235,19 @@ public static class SceneTable
     /// <summary>
     /// Whether a player can press the button whose OnClick calls the handler, as the prefabs wire
     /// them: the script's field named WORDButton whose word the handler's name holds (watchButton
-    /// calls OnWatchVideo). A hidden, disabled or non-interactable button takes no press.
+    /// calls OnWatchVideo), or the child of the script's object named X or XButton for a handler OnX
+    /// (noADButton calls OnNoAD). A hidden, disabled or non-interactable button takes no press.
     /// </summary>
     public static bool CanClick(MonoBehaviour script, string handler)
     {
+        string x = handler.StartsWith("On") ? handler.Substring(2) : handler;
+        foreach (Transform child in script.transform)
+        {
+            if (string.Equals(child.name, x, StringComparison.OrdinalIgnoreCase) || string.Equals(child.name, x + "Button", StringComparison.OrdinalIgnoreCase))
+            {
+                return CanPress(child.gameObject);
+            }
+        }
         foreach (FieldInfo field in script.GetType().GetFields())
         {
             string word = field.Name.EndsWith("Button") ? field.Name.Substring(0, field.Name.Length - "Button".Length) : "";
@@ -232,11 +255,17 @@ public static class SceneTable
             GameObject go = value is Component c ? c.gameObject : value as GameObject;
             if (word.Length > 0 && go != null && handler.IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)
             {
-                Button[] buttons = go.GetComponentsInChildren<Button>(true);
-                return go.activeSelf && Array.TrueForAll(buttons, b => b.enabled && b.interactable);
+                return CanPress(go);
             }
         }
         return true;
+    }
+
+    /// <summary>Whether the object shows and its buttons take a press.</summary>
+    public static bool CanPress(GameObject go)
+    {
+        Button[] buttons = go.GetComponentsInChildren<Button>(true);
+        return go.activeSelf && Array.TrueForAll(buttons, b => b.enabled && b.interactable);
     }
 
     /// <summary>Makes the roots of a scene with their scripts; the engine wakes them.</summary>

@@ -68,12 +68,11 @@ public class ArenaTests : GameTest
 
         Click("Canvas", "OnRate");
         Click("Canvas", "OnSet");
-        Click("Canvas", "OnNoAD");
-        Click("Canvas", "OnRestore");
-        Assert.Equal(new[] { "GotoRateApp", "ShowChargingBoostAlert", "Startpurchase colorballs.noad", "Restore" }, DDJni.Calls.Skip(DDJni.Calls.Count - 4));
+        Assert.StartsWith("refused", GameHost.Click("Canvas", "OnNoAD", null));
+        Assert.StartsWith("refused", GameHost.Click("Canvas", "OnRestore", null));
+        Assert.Equal(new[] { "GotoRateApp", "ShowChargingBoostAlert" }, DDJni.Calls.Skip(DDJni.Calls.Count - 2));
         Assert.Equal(1, PlayerPrefs.GetInt("ClickedRate"));
         Assert.False(Child("rateArrow").activeSelf);
-        Assert.Null(Platform.UnityMessenger.iapLisener);
 
         Find("nameField").GetComponent<InputField>().text = "  ";
         Click("Canvas", "OnGame");
@@ -370,6 +369,9 @@ public class ArenaTests : GameTest
         Click("Canvas", "ClickClose");
         Wait(0.5f);
         Assert.Equal("replay", Application.loadedLevelName);
+        Click("Canvas", "OnGame");
+        Wait(0.5f);
+        Assert.Equal("diff", Application.loadedLevelName);
 
         // The next round, with the plain interstitial set in the server's settings.
         EngineHost.Reset();

@@ -174,7 +174,7 @@ public class BackgroundTests : GameTest
 
         // A level button opens the long target dialog, with a native ad in place of the banner.
         DDJni.Calls.Clear();
-        GameHost.Click("mapPanel", "OnButton", "1");
+        GameHost.Press("map1/fg_button1");
         Wait(0.5f);
         Assert.False(DDJni.banner.visible);
         Assert.StartsWith("SetNativeAdRect", DDJni.Calls[1]);
@@ -206,7 +206,7 @@ public class BackgroundTests : GameTest
     static void PlayLevelOne()
     {
         OpenMap();
-        GameHost.Click("mapPanel", "OnButton", "1");
+        GameHost.Press("map1/fg_button1");
         Wait(0.5f);
         GameHost.Click("prefabTargetL(Clone)", "OnPlay", null);
         Wait(3f);

@@ -34,7 +34,9 @@ public class ExampleTests : GameTest
             Assert.Matches("^(clicked|typed|$)", Run(line));
         }
         Assert.Equal("singleGame", Application.loadedLevelName);
-        Assert.Contains("prefabPauseL(Clone)", Run("show"));
+        string tree = Run("show");
+        Assert.Contains("prefabPauseL(Clone)", tree);
+        Assert.Matches("percentNum \"-?[0-9]+%\"", tree);
         Assert.Equal("Ann", PlayerPrefs.GetString("PlayerName"));
         NoErrors();
     }
@@ -44,7 +46,7 @@ public class ExampleTests : GameTest
     {
         GameHost.Start();
         Run("click Canvas OnSingle");
-        Assert.Contains("  heartButton <Heart>\n    num \"10\"\n    time \"\"\n  coinButton <SingleCoin>\n    num \"0\"\n  starButton <Star> <ScaleAction>\n    num \"0\"\n", GameHost.Tree());
+        Assert.Contains("  heartButton <Heart>\n    numText \"10\"\n    timeText \"\"\n  coinButton <SingleCoin>\n    numText \"0\"\n  starButton <Star> <ScaleAction>\n    numText \"0\"\n", GameHost.Tree());
 
         PlayerPrefs.SetString("FreeCoinChestTime", DateTime.Now.ToString());
         Run("click Canvas OnAddCoin");

@@ -21,7 +21,7 @@ public class PlayTests : GameTest
     static LevelData Level(int k, int subLevels, float offsetY)
     {
         GameObject prefab = Resources.Load("levels/lv" + Global.levelNO + "-" + k) as GameObject;
-        LevelData data = prefab.AddComponent<LevelData>();
+        LevelData data = prefab.GetComponent<LevelData>();
         data.subLevels = subLevels;
         data.offsetY = offsetY;
         return data;

@@ -34,7 +34,7 @@ public class SingleMenuMapTests : GameTest
     static Target OpenTarget(int level)
     {
         OpenMap();
-        MapButton(level).GetComponent<Button>().onClick.Invoke();
+        Assert.StartsWith("pressed", GameHost.Press("map1/fg_button" + level));
         Wait(0.2f);
         return Panel<Target>();
     }
@@ -178,6 +178,17 @@ public class SingleMenuMapTests : GameTest
     }
 
     // --- map ---
+
+    [Fact]
+    public void ALockedLevelsButtonTakesNoPress()
+    {
+        OpenMap();
+        Assert.StartsWith("refused", GameHost.Press("map1/fg_button2"));
+        Assert.StartsWith("no method", GameHost.Click("Canvas/mapPanel", "OnButton", "2"));
+        Wait(0.2f);
+        Assert.Null(Panel<Target>());
+        NoErrors();
+    }
 
     [Fact]
     public void MapShowsTheLevelsStarsBannerAndSpirit()

@@ -278,8 +278,8 @@ namespace UnityEngine
         /// <summary>
         /// Gives a script put on a placeholder what its scene or prefab would have: each serialized
         /// field (public or [SerializeField]; not [HideInInspector], [NonSerialized] or readonly) that
-        /// is still null gets a blank asset if it holds an Object, an empty array or list, or "" for a
-        /// string, as Unity loads them.
+        /// is still null gets a blank asset if it holds an Object (a label: a blank child), an empty array
+        /// or list, or "" for a string, as Unity loads them.
         /// </summary>
         static void FillSerializedFields(MonoBehaviour b)
         {
@@ -295,7 +295,9 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    object blank = BlankValue(field.FieldType, field.Name);
+                    // A label (a component that shows a text) is a child of the script's object, named after the field.
+                    bool label = typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.GetMember("text").Length > 0;
+                    object blank = label ? AddPlaceholderComponent(MakePlaceholderChild(b.m_GameObject.m_Transform, field.Name), field.FieldType) : BlankValue(field.FieldType, field.Name);
                     if (blank != null)
                     {
                         field.SetValue(b, blank);
