@@ -125,7 +125,7 @@ public static class GameHost
         List<Transform> all = new List<Transform>();
         foreach (GameObject root in EngineHost.Roots)
         {
-            Collect(root.transform, all);
+            all.AddRange(root.GetComponentsInChildren<Transform>(true));
         }
         List<Transform> matches = all.FindAll(t => ("/" + PathOf(t)).EndsWith("/" + path));
         Transform found = matches.Find(t => t.gameObject.activeInHierarchy) ?? (matches.Count > 0 ? matches[0] : null);
@@ -140,15 +140,6 @@ public static class GameHost
         }
         button.onClick.Invoke();
         return "pressed " + path;
-    }
-
-    static void Collect(Transform t, List<Transform> all)
-    {
-        all.Add(t);
-        foreach (Transform child in t)
-        {
-            Collect(child, all);
-        }
     }
 
     static string PathOf(Transform t)
