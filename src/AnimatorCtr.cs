@@ -37,6 +37,12 @@ public class AnimatorCtr : MonoBehaviour
     {
         if (null != animator)
         {
+            // Disabled mid-cycle: the pose is put back here, since the cancelled StopExe won't.
+            if (animator.enabled)
+            {
+                if (resetScaleWhenStop) transform.localScale = localScale;
+                if (resetRotationWhenStop) transform.localEulerAngles = localEulerAngles;
+            }
             animator.enabled = false;
         }
 

@@ -110,12 +110,12 @@ public class Ball : MonoBehaviour {
         // World-space radius, used for border checks; a collider radius of 0.5 at scale 0.8 gives
         // 0.4.
         colliderRadius = gameObject.GetComponent<CircleCollider2D>().radius * m_transform.localScale.x;
-        if (isPlayer)
+        if (isPlayer && trailGO == null)
         {
             //轨迹小球
             int roleNO = PlayerPrefs.GetInt("CurSkin");
-            // Trail and particle objects are created only for the player, so SetColor on a
-            // non-player ball relies on these fields being set elsewhere.
+            // Trail and particle objects are created once, and only for the player; SetColor
+            // skips them on other balls.
             trailGO = Instantiate(Resources.Load("trail")) as GameObject;
             trailGO.SetActive(roleNO == 0);
             trailGO.transform.SetParent(transform);
@@ -220,8 +220,8 @@ public class Ball : MonoBehaviour {
         }
         animScript.SetColor(value);
         int roleNO = PlayerPrefs.GetInt("CurSkin");
-        trailGO.SetActive(roleNO == 0);
-        particleGO.SetActive(roleNO > 0);
+        if (trailGO != null) trailGO.SetActive(roleNO == 0);
+        if (particleGO != null) particleGO.SetActive(roleNO > 0);
         if (particleSys != null)
         {
             particleSys.GetComponent<Renderer>().material.mainTexture = Resources.Load("particles/tw" + roleNO, typeof(Texture)) as Texture;

@@ -51,10 +51,10 @@ public class BallDots : MonoBehaviour {
             radius = Mathf.Clamp(radius, INIT_RADIUS - 0.15f, INIT_RADIUS + 0.15f);
             float theta0 = 2 * Mathf.PI * i / DOT_NUM;
             float theta = Mathf.Atan2(y, x);
+            // Atan2 returns values in the range minus pi to pi; slots past pi read it a turn up.
+            if (theta < theta0 - Mathf.PI) theta += 2 * Mathf.PI;
             theta += angleArray[i] * Time.deltaTime;
-            // Each dot stays within 0.5 radians of its home angle. Atan2 returns values in the
-            // range minus pi to pi, so the clamp for a slot near 180 degrees can pull the dot
-            // toward one side.
+            // Each dot stays within 0.5 radians of its home angle.
             theta = Mathf.Clamp(theta, theta0 - 0.5f, theta0 + 0.5f);
             float deltaX = radius * Mathf.Cos(theta);
             float deltaY = radius * Mathf.Sin(theta);

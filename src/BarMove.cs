@@ -46,14 +46,12 @@ public class BarMove : MonoBehaviour {
         {
             return velocityX * dt;
         }
-        // t0 is the time to cross the full range once; dt is wrapped by two crossings.
+        // t0 is the time to cross the full range once; the time past the first turn is wrapped by
+        // two crossings, and past one crossing the bar turns again at the other end.
         float t0 = 2 * maxOffsetX / velocityX;
         t0 = t0 > 0 ? t0 : -t0;
-        if (dt > 2 * t0)
-        {
-            dt %= 2 * t0;
-        }
-        return velocityX * (minT - dt + minT);
+        float rest = (dt - minT) % (2 * t0);
+        return rest > t0 ? velocityX * (minT - 2 * t0 + rest) : velocityX * (minT - rest);
     }
 
     public void UpdatePosition(float dt) {

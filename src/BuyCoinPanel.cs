@@ -236,6 +236,7 @@ public class BuyCoinPanel : SaDialog
 		else
 		{
 			isVideo = false;
+			if (canvas != null && canvas.audio != null) canvas.audio.Play();
 			SaUIMgr.Current.ShowCommonPanel("Sorry, video is not available");
 		}
 	}

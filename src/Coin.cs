@@ -40,6 +40,7 @@ public class Coin : MonoBehaviour
         if (animNum > 0)
         {
             dynamicCoin = targetCoin - animNum;
+            increment = 2;
             // Above 50 the step is the gain divided by 50 so the count-up takes about 50 ticks;
             // for example a gain of 500 steps by 10.
             if (animNum > 50) // 如果区别的值太大，做动画可能会很耗时，所以这里设置了每次变化的具体数值
@@ -47,6 +48,8 @@ public class Coin : MonoBehaviour
             // Delay per tick is capped at 0.1s; with gain 500 and step 10 it is 0.5*10/500 =
             // 0.01s.
             float delayTime = Mathf.Min(animTime * increment / animNum, 0.1f); // 防止coin增速太大
+            // A count-up still running gives way to the new one.
+            StopAllCoroutines();
             StartCoroutine(DelayAddCoin(delayTime));
 
             iconScale.times = 2;

@@ -215,7 +215,7 @@ public class FreeCoinPanel : SaNativeDlg
         SaUIMgr.Current.PlayButtonSound();
         SaStaRecord.OnUIClick(SaStaKeyT.FreeCoinVideo);
         // Background music on the canvas is stopped while the video plays and resumed in
-        // videoDismiss.
+        // videoDismiss, or at once when no video is ready.
         if (canvas != null && canvas.audio != null)
         {
             canvas.audio.Stop();
@@ -232,6 +232,7 @@ public class FreeCoinPanel : SaNativeDlg
         else
         {
             isVideo = false;
+            if (canvas != null && canvas.audio != null) canvas.audio.Play();
             SaUIMgr.Current.ShowCommonPanel("Sorry, video is not available");
         }
     }

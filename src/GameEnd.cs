@@ -46,9 +46,9 @@ public class GameEnd : MonoBehaviour
             	else
             	{
             		bool hasCB = DDJni.HasCBInterstitial();
-            		// The CB ad is picked when the random draw exceeds cbRate, so a higher rate
-            		// means fewer CB ads.
-            		if (cbRate < Random.Range(0f, 1f) && hasCB) {
+            		// The CB ad is picked when the random draw is below cbRate, so a higher rate
+            		// means more CB ads.
+            		if (Random.Range(0f, 1f) < cbRate && hasCB) {
             			StartCoroutine(LoadChartBoost(AppConfig.Instance.GetCBDelay()));
             		}
             		else if (DDJni.IsInterstritialOnlyReady()) {

@@ -98,8 +98,8 @@ public class LevelPanel : MonoBehaviour
             {
                 GameObject buttonGO = mapGO.transform.Find("fg_button" + j).gameObject;
                 int no = startNO + j;
-                // Only levels 1 to 10 are made visible here, whatever has been unlocked.
-                buttonGO.SetActive(no <= 10);
+                // Levels past 10 show once level 11 is unlocked.
+                buttonGO.SetActive(no <= 10 || latestNO > 10);
                 buttonGO.transform.Find("no").GetComponent<ArtText>().text = no.ToString();
                 // The local copy "no" is captured so each button reports its own level and not the
                 // last loop value.

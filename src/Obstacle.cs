@@ -22,7 +22,8 @@ public class Obstacle : MonoBehaviour
         Collider2D[] all = gameObject.GetComponentsInChildren<Collider2D>(true);
         for (int i = 0; i < all.Length; i++)
         {
-            if (all[i].gameObject.layer == LayerMask.NameToLayer("obstacle"))
+            // The object's own colliders were added above.
+            if (all[i].gameObject != gameObject && all[i].gameObject.layer == LayerMask.NameToLayer("obstacle"))
             {
                 colliderList.Add(all[i]);
             }

@@ -81,13 +81,13 @@ public class SaGameData {
 		if (str != null && str.Length > 0) {
 			// A missing or unparsable value leaves the stamp at 0, which SaRecovery.Start treats
 			// as "start now".
-			if (!double.TryParse(str, out heartStamp))
+			if (!double.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out heartStamp))
 				heartStamp = 0;
 		}
 	}
 	
 	public void SaveOnLocal() {
-		PlayerPrefs.SetString(SaConst.kSaGameData, heartStamp.ToString());
+		PlayerPrefs.SetString(SaConst.kSaGameData, heartStamp.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		PlayerPrefs.Save();
 	}
 }

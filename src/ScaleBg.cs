@@ -23,11 +23,12 @@ public class ScaleBg : MonoBehaviour
             var hr = cr.sizeDelta.y / rect.sizeDelta.y;
 
             // This branch is taken when the canvas is smaller than the image on either axis.
-            // Approximately keeps ratios of almost exactly 1 out of it.
+            // Approximately keeps ratios of almost exactly 1 out of it. The larger ratio keeps the
+            // canvas covered: ratios 0.5 and 0.8 shrink the image to 0.8 of its size.
             if ((!Mathf.Approximately(wr, 1.0f) && wr < 1.0f) || (!Mathf.Approximately(hr, 1.0f) && hr < 1.0f))
             {
-                var min = Mathf.Min(wr, hr);
-                rect.sizeDelta = new Vector2(rect.sizeDelta.x / min, rect.sizeDelta.y / min);
+                var max = Mathf.Max(wr, hr);
+                rect.sizeDelta = new Vector2(rect.sizeDelta.x * max, rect.sizeDelta.y * max);
             }
             else
             {

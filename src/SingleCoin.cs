@@ -37,15 +37,17 @@ public class SingleCoin : MonoBehaviour {
             if (animNum > 0) {
                 // Starts animNum below the stored total and counts up to it.
                 dynamicCoin = targetCoin - animNum;
+                increment = 2;
                 if (animNum > 50) {
                     // Above 50 coins the step grows so the count takes about 50 steps, e.g. 200
-                    // coins steps by 4. The step is never reset, so a later small gain keeps the
-                    // larger step.
+                    // coins steps by 4.
                     increment = Mathf.FloorToInt(animNum / 50);
                 }
                 // E.g. 200 coins, step 4: 0.5*4/200 = 0.01 s per tick; capped at 0.1 s for small
                 // gains.
                 float delayTime = Mathf.Min(animTime * increment / animNum, 0.1f);
+                // A count-up still running gives way to the new one.
+                StopAllCoroutines();
                 StartCoroutine(DelayAddCoin(delayTime));
             } else {
                 numText.text = targetCoin.ToString();

@@ -406,7 +406,7 @@ public class SingleManager : MonoBehaviour {
 		if (star > 0) {
 			// Level 1 always awards three stars on a win.
 			if (Global.levelNO == 1) star = 3;
-			if (Global.levelNO == SaGameConfig.Current.GetTapjoyActionLevel()) {
+			if (SaGameConfig.Current != null && Global.levelNO == SaGameConfig.Current.GetTapjoyActionLevel()) {
 				string actionId = SaGameConfig.Current.GetTapjoyActionId();
 				if (actionId != null && actionId.Length > 0) {
 					SaStaAdjust.OnTapjoyActionComplete();

@@ -49,17 +49,16 @@ public class SmallBalls : MonoBehaviour
 		if (ballNum <= 0 || !move) {
 			return;
 		}
+		// circleRadius advances once per frame, shared by every ball.
+		circleRadius += circleSign * ballSpeed * Time.deltaTime;
+		if (circleRadius >= ballRadius * scaleFactor || circleRadius <= ballRadius) {
+			circleSign = -circleSign;
+		}
 		for (int j = 0; j < balls.Length; j++) {
 			GameObject go = balls[j]; 
 			// The angle is recovered from the current position so each ball keeps its direction
 			// while the radius changes.
 			float angle = Mathf.Atan2(go.transform.localPosition.y, go.transform.localPosition.x);
-			// circleRadius advances once per ball inside the loop, so it moves ballNum steps per
-			// frame.
-			circleRadius += circleSign * ballSpeed * Time.deltaTime;
-			if (circleRadius >= ballRadius * scaleFactor || circleRadius <= ballRadius) {
-				circleSign = -circleSign;
-			}
 
 			float x = circleRadius * Mathf.Cos(angle);
 			float y = circleRadius * Mathf.Sin(angle);

@@ -21,9 +21,11 @@ public class SwingAction : MonoBehaviour {
     void Update() {
         // -1 means swing forever; a positive count is the number of edge hits left.
         if (count > 0 || count == -1) {
-            // The angle is clamped into range, so the edge test below is met exactly and reverses
+            // The engine reports the angle in 0..360, so it is read back within half a turn of the
+            // start. It is clamped into range, so the edge test below is met exactly and reverses
             // direction.
-            float angleZ = Mathf.Clamp(transform.localEulerAngles.z + rotateSpeed * Time.deltaTime, initAngleZ - angleRange, initAngleZ + angleRange);
+            float curAngleZ = initAngleZ + Mathf.Repeat(transform.localEulerAngles.z - initAngleZ + 180, 360) - 180;
+            float angleZ = Mathf.Clamp(curAngleZ + rotateSpeed * Time.deltaTime, initAngleZ - angleRange, initAngleZ + angleRange);
             if (angleZ >= initAngleZ + angleRange || angleZ <= initAngleZ - angleRange) {
                 rotateSpeed = -rotateSpeed;
                 if (count > 0) {

@@ -160,6 +160,7 @@ public class Target : SaNativeDlg
 		{
 			int shieldNum = PlayerPrefs.GetInt("ShieldNum");
 			PlayerPrefs.SetInt("ShieldNum", shieldNum + 1);
+			RefreshTarget(RefreshUIType.Coins);
 		}
 	}
 

@@ -278,6 +278,13 @@ public class ArenaTests : GameTest
         Assert.True(bucket == null);
         Assert.Equal(name, gm.chestList.Find(c => c.transform.position == pos).name);
         Assert.Matches("^03:0[0-3]$", Text("time"));
+
+        // A ball of the scene other than the player starts with a colour and joins the ranks.
+        GameObject other = EngineHost.CreateSceneRoot("other", typeof(Ball), typeof(BallDots), typeof(BallAnimation), typeof(Segment));
+        other.GetComponent<Segment>().ballSprites = new Sprite[4];
+        Wait(0.1f);
+        Assert.Contains(other, gm.ballList);
+        Assert.NotEqual(0, other.GetComponent<Segment>().color);
         NoErrors();
     }
 
@@ -379,6 +386,14 @@ public class ArenaTests : GameTest
         Load("end");
         Wait(0.2f);
         Assert.Contains("ShowInterstritialOnly ", DDJni.Calls);
+        // A rate between 0 and 1 is the CB ad's share: at 0.9 a draw below it takes the CB one.
+        EngineHost.Reset();
+        DDJni.Calls.Clear();
+        Config("\"showCBRateMiniGame\": 1.0", "\"showCBRateMiniGame\": 0.9");
+        UnityEngine.Random.seed = 1;
+        Load("end");
+        Wait(0.2f);
+        Assert.Contains("LoadChartBoost ", DDJni.Calls);
         NetMgr.Instance.GetScoreInfo(null, null);
         Wait(0.1f);
         Assert.Contains("\"diff1\":{\"score\":10,\"rank\":1", Global.scoreInfoStr);

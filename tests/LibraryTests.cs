@@ -156,6 +156,7 @@ public class LibraryTests : GameTest
         var tint = Make<TintAction>(t => { t.times = 2; t.tintTime = 0.5f; }, typeof(Image)).GetComponent<Image>();
         var scale = Make<ScaleAction>(a => { a.scaleTo = 2; a.scaleTime = 1; a.times = -1; });
         var swing = Make<SwingAction>(a => { a.angleRange = 30; a.count = 1; });
+        var swingBack = Make<SwingAction>(a => { a.angleRange = 30; a.count = -1; });
         var blink = Make<BlinkAction>(null, typeof(Image)).GetComponent<Image>();
 
         Run(0.25f);
@@ -171,6 +172,8 @@ public class LibraryTests : GameTest
         Assert.Null(tint.GetComponent<TintAction>());
         Run(0.6f);
         Assert.Equal(1f, child.color.a);
+        // Back past the start the angle reads near 360, yet the swing turns only at -30.
+        Assert.Equal(339f, swingBack.transform.localEulerAngles.z, 3.5f);
         NoErrors();
     }
 
@@ -221,6 +224,7 @@ public class LibraryTests : GameTest
         var sr = Make<FrameAnimation>(a => a.sprites = frames, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
         var ctr = Make<AnimatorCtr>(a => { a.delay = 0.2f; a.resetScaleWhenStop = true; }, typeof(Animator));
         var animator = ctr.GetComponent<Animator>();
+        var ctrOff = Make<AnimatorCtr>(a => { a.delay = 0.2f; a.resetScaleWhenStop = true; }, typeof(Animator));
         GameObject[] sites = { new GameObject("s0"), new GameObject("s1"), new GameObject("s2") };
         sites[1].transform.position = new Vector3(2, 0, 0);
         sites[2].transform.position = new Vector3(2, 2, 0);
@@ -236,8 +240,11 @@ public class LibraryTests : GameTest
         Assert.Equal(20f, At(finger).y, 0.01f);
         Run(0.15f);
         Assert.True(animator.enabled && arrows.GetChild(0).gameObject.activeSelf && !arrows.GetChild(1).gameObject.activeSelf);
-        ctr.transform.localScale = new Vector3(3, 3, 3);
+        ctr.transform.localScale = ctrOff.transform.localScale = new Vector3(3, 3, 3);
         Run(0.05f);
+        // Turned off mid-cycle, the pose is put back at once.
+        ctrOff.gameObject.SetActive(false);
+        Assert.Equal(Vector3.one, ctrOff.transform.localScale);
         Assert.True(At(finger).y == -20f && bomb.activeSelf);
         Run(0.3f);
         Assert.False(animator.enabled || ctr.transform.localScale != Vector3.one);
@@ -265,9 +272,13 @@ public class LibraryTests : GameTest
         ((RectTransform)EngineHost.CreateSceneRoot("Canvas").transform).sizeDelta = new Vector2(200, 200);
         var bg = (RectTransform)EngineHost.CreateSceneRoot("bg", typeof(ScaleBg)).transform;
         bg.sizeDelta = new Vector2(100, 50);
+        // A canvas smaller than the image on both axes shrinks it by the larger ratio, 0.8.
+        var big = (RectTransform)EngineHost.CreateSceneRoot("big", typeof(ScaleBg)).transform;
+        big.sizeDelta = new Vector2(400, 250);
         Make<FPSDisplay>();
         Run(3f);
         Assert.Equal(new Vector2(400, 200), bg.sizeDelta);
+        Assert.Equal(new Vector2(320, 200), big.sizeDelta);
         Assert.Equal("20 fps (49.9 ms)", GUI.lastLabel);
         try
         {
@@ -311,6 +322,12 @@ public class LibraryTests : GameTest
         Assert.Equal(new[] { 1, 4, 4 }, lit());
         Assert.Equal(49, dandelion.GetComponent<Renderer>().sortingOrder);
         Assert.Equal("qiu3_2_1", skin.GetComponent<SpriteRenderer>().sprite.name);
+        // Each dot keeps to its home angle, on either side of pi.
+        for (int i = 0; i < 5; i++)
+        {
+            Vector3 p = At(dots, i);
+            Assert.InRange(Mathf.Abs(Mathf.Repeat(Mathf.Atan2(p.y, p.x) - 2 * Mathf.PI * i / 5 + Mathf.PI, 2 * Mathf.PI) - Mathf.PI), 0f, 0.06f);
+        }
         Run(1f);
         Assert.Equal(1, maker.transform.childCount);
         Assert.Equal(new[] { 4, 2, 4 }, lit());

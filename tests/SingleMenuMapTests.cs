@@ -191,6 +191,19 @@ public class SingleMenuMapTests : GameTest
     }
 
     [Fact]
+    public void LevelsPastTenShowOnceLevelElevenIsUnlocked()
+    {
+        PlayerPrefs.SetInt("LatestLevel", 10);
+        PlayerPrefs.SetInt("LevelStar10", 1);
+        OpenMap();
+        Assert.StartsWith("pressed", GameHost.Press("map2/fg_button1"));
+        Wait(0.2f);
+        Assert.Equal(11, Global.levelNO);
+        Assert.NotNull(Panel<Target>());
+        NoErrors();
+    }
+
+    [Fact]
     public void MapShowsTheLevelsStarsBannerAndSpirit()
     {
         PlayerPrefs.SetInt("LatestLevel", 2);
