@@ -37,12 +37,9 @@ public class AnimatorCtr : MonoBehaviour
     {
         if (null != animator)
         {
-            // Disabled mid-cycle: the pose is put back here, since the cancelled StopExe won't.
-            if (animator.enabled)
-            {
-                if (resetScaleWhenStop) transform.localScale = localScale;
-                if (resetRotationWhenStop) transform.localEulerAngles = localEulerAngles;
-            }
+            // Disabled mid-cycle: StopExe puts the pose back now; the Execute it schedules is
+            // cancelled below.
+            if (animator.enabled) StopExe();
             animator.enabled = false;
         }
 

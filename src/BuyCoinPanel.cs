@@ -236,7 +236,7 @@ public class BuyCoinPanel : SaDialog
 		else
 		{
 			isVideo = false;
-			if (canvas != null && canvas.audio != null) canvas.audio.Play();
+			SaUIMgr.Current.AudioPlay(canvas);
 			SaUIMgr.Current.ShowCommonPanel("Sorry, video is not available");
 		}
 	}

@@ -232,7 +232,7 @@ public class FreeCoinPanel : SaNativeDlg
         else
         {
             isVideo = false;
-            if (canvas != null && canvas.audio != null) canvas.audio.Play();
+            SaUIMgr.Current.AudioPlay(canvas);
             SaUIMgr.Current.ShowCommonPanel("Sorry, video is not available");
         }
     }

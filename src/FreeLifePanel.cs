@@ -178,7 +178,7 @@ public class FreeLifePanel : SaNativeDlg
             DDJni.ShowVideoOnly(string.Empty);
 		} else {
             isVideo = false;
-            if (canvas != null && canvas.audio != null) canvas.audio.Play();
+            SaUIMgr.Current.AudioPlay(canvas);
             SaUIMgr.Current.ShowCommonPanel("Sorry, video is not available");
         }
     }
