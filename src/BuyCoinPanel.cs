@@ -205,7 +205,7 @@ public class BuyCoinPanel : SaDialog
 
 	public void OnDoMission()
 	{
-		SaStaRecord.OnUIClick(15, -1);
+		SaStaRecord.OnUIClick(SaStaRecord.ui_tapjoy, -1);
 		if (DDJni.HasTapjoyRewards())
 		{
 			DDJni.ShowTapjoyRewards();
@@ -221,7 +221,7 @@ public class BuyCoinPanel : SaDialog
 	public void OnWatchVideo()
 	{
 		SaUIMgr.Current.PlayButtonSound();
-		SaStaRecord.OnUIClick(12, -1);
+		SaStaRecord.OnUIClick(SaStaRecord.ui_video_coin, -1);
 		if (canvas != null && canvas.audio != null)
 		{
 			canvas.audio.Stop();

@@ -23,7 +23,7 @@ public class BuyLifePanel : SaNativeDlg
 			Transform nativeadT = transform.Find("popBox/nativead");
 			if (nativeadT != null)
 			{
-				string token = DGSta.GetToken(19, -1);
+				string token = DGSta.GetToken(SaStaRecord.ad_native_buy_life, -1);
 				ShowNativeAd(nativeadT, token, SaNativeAdType.Win);
 			}
 		}

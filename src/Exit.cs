@@ -38,7 +38,7 @@ public class Exit : SaNativeDlg
 		{
 			Transform nativeadT = transform.Find("nativead");
 
-			string token = DGSta.GetToken(16, -1);
+			string token = DGSta.GetToken(SaStaRecord.ad_native_exit, -1);
 			ShowNativeAd(nativeadT, token, SaNativeAdType.Exit);
 		}
 	}

@@ -183,7 +183,7 @@ public class FlopPanel : SaNativeDlg
 		doneGO.SetActive(true);
 		if (null != SaGameConfig.Current && DDJni.IsInterstritialOnlyReady())
 		{
-			int adid = type == FlopType.Coin ? 14 : 13;
+			int adid = type == FlopType.Coin ? SaStaRecord.ad_inter_flop_coin : SaStaRecord.ad_inter_flop_life;
 			string token = DGSta.GetToken(adid, -1);
 			// GetFlopInterstitialPR is the percent chance of the full interstitial. Otherwise the
 			// interstitial-only ad is shown if it is ready.

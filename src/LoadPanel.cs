@@ -17,7 +17,7 @@ public class LoadPanel : SaNativeDlg
             Transform nativeadtf = transform.Find("nativead");
             if (nativeadtf != null)
             {
-                string postionid = DGSta.GetToken(3, -1);
+                string postionid = DGSta.GetToken(SaStaRecord.ad_native_loading, -1);
                 ShowNativeAd(nativeadtf, postionid, SaNativeAdType.Win);
             }
         }

@@ -62,7 +62,7 @@ public class Lose : SaNativeDlg
                 Transform nativeadtf = transform.Find("popBox/nativead");
                 if (nativeadtf != null)
                 {
-                    string postionid = DGSta.GetToken(6, Global.levelNO);
+                    string postionid = DGSta.GetToken(SaStaRecord.ad_native_fall, Global.levelNO);
                     ShowNativeAd(nativeadtf, postionid, SaNativeAdType.Fall);
                 }
             }
@@ -238,7 +238,7 @@ public class Lose : SaNativeDlg
     public void OnWatchVideo()
     {
         SaUIMgr.Current.PlayButtonSound();
-        SaStaRecord.OnUIClick(12, -1);
+        SaStaRecord.OnUIClick(SaStaRecord.ui_video_coin, -1);
 
         if (canvas != null && canvas.audio != null)
         {

@@ -58,7 +58,7 @@ public class RebornPanel : SaNativeDlg
         }
         else
         {
-            SaStaRecord.OnUIShow(10, Global.levelNO);
+            SaStaRecord.OnUIShow(SaStaRecord.ui_video_continue, Global.levelNO);
         }
 
         totalTime = SaGameConfig.Current.GetCountDown();
@@ -69,7 +69,7 @@ public class RebornPanel : SaNativeDlg
             Transform nativeadtf = transform.Find("popBox/nativead");
             if (nativeadtf != null)
             {
-                string postionid = DGSta.GetToken(17, Global.levelNO);
+                string postionid = DGSta.GetToken(SaStaRecord.ad_native_continue, Global.levelNO);
                 ShowNativeAd(nativeadtf, postionid, SaNativeAdType.Fall);
             }
         }
@@ -95,7 +95,7 @@ public class RebornPanel : SaNativeDlg
     public void OnWatch()
     {
         SaUIMgr.Current.PlayButtonSound();
-        SaStaRecord.OnUIClick(10, Global.levelNO);
+        SaStaRecord.OnUIClick(SaStaRecord.ui_video_continue, Global.levelNO);
 
         if (DDJni.IsVideoOnlyReady())
         {

@@ -26,7 +26,7 @@ public class Retry : SaNativeDlg {
             if (SaGameConfig.Current.GetIsGameoverNativeAdOn() && SaNativeDlg.HasNativeAd(true)) {
                 var group = transform.Find("popBox/nativead");
                 if (group != null) {
-                    var appName = DGSta.GetToken(6, Global.levelNO);
+                    var appName = DGSta.GetToken(SaStaRecord.ad_native_fall, Global.levelNO);
                     ShowNativeAd(group, appName, SaNativeAdType.Fall);
                 }
             }

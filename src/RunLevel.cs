@@ -14,7 +14,7 @@ public class RunLevel : MonoBehaviour {
 				SaStaRecord.ShowAD (true, false, string.Empty, SaStaBannerTracker.SpreadBanner);
 			else
 			{
-				string countrycode = DGSta.GetToken (1, -1);
+				string countrycode = DGSta.GetToken (SaStaRecord.ad_banner_map, -1);
 				SaStaRecord.ShowAD (true, false, countrycode, SaStaBannerTracker.Banner);
 			}
 		}

@@ -170,7 +170,7 @@ public class SaGameConfig : MonoBehaviour
 	IEnumerator _ShowStartInterstitial(float duration)
 	{
 		yield return new WaitForSeconds(duration);
-        DDJni.ShowStartInterstitial(DGSta.GetToken(101, -1));
+        DDJni.ShowStartInterstitial(DGSta.GetToken(SaStaRecord.ad_startfull, -1));
 	}
 
 	/// <summary>

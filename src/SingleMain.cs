@@ -54,7 +54,7 @@ public class SingleMain : MonoBehaviour {
         bool isShow = SaAppConfig.GetIsMoreGame() && DDJni.HasMore();
         moreButton.SetActive(isShow);
         if (isShow) {
-            SaStaRecord.OnUIShow(100);
+            SaStaRecord.OnUIShow(SaStaRecord.ui_more);
         }
     }
 
@@ -98,7 +98,7 @@ public class SingleMain : MonoBehaviour {
         SaUIMgr.Current.PlayButtonSound();
 
         DDJni.ShowMore(string.Empty);
-        SaStaRecord.OnUIClick(100);
+        SaStaRecord.OnUIClick(SaStaRecord.ui_more);
     }
 
     public void OnFacebook() {

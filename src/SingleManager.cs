@@ -138,7 +138,7 @@ public class SingleManager : MonoBehaviour {
 			if (PlayerPrefs.GetInt("LevelGuided" + Global.levelNO) == 0) showBanner = false;
 		}
 		if (showBanner) {
-			string bannerToken = DGSta.GetToken(1, Global.levelNO);
+			string bannerToken = DGSta.GetToken(SaStaRecord.ad_banner_game, Global.levelNO);
 			SaStaRecord.ShowAD(true, false, bannerToken, SaStaBannerTracker.Banner);
 		} else {
 			SaStaRecord.ShowAD(false, false, string.Empty, SaStaBannerTracker.Banner);

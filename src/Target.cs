@@ -118,7 +118,7 @@ public class Target : SaNativeDlg
             Transform native = this.transform.Find("popBox/nativead");
             if (native != null)
             {
-                string uuid = DGSta.GetToken(2, Global.levelNO);
+                string uuid = DGSta.GetToken(SaStaRecord.ad_native_level_start, Global.levelNO);
                 ShowNativeAd(native, uuid, SaNativeAdType.Win);
             }
         }

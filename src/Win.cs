@@ -83,7 +83,7 @@ public class Win : SaNativeDlg
                     Transform native = transform.Find("nativead");
                     if (native != null)
                     {
-                        string uuid = DGSta.GetToken(18, Global.levelNO);
+                        string uuid = DGSta.GetToken(SaStaRecord.ad_native_pass, Global.levelNO);
                         ShowNativeAd(native, uuid, SaNativeAdType.Win);
                     }
                 }
