@@ -254,7 +254,7 @@ public class BuyCoinPanel : SaDialog
 			if (isVideo && type == "1")
 			{
 				int oldCoin = PlayerPrefs.GetInt("PlayerCoin");
-				Global.SetCoin(oldCoin + 200, 200);
+				Global.SetCoin(oldCoin + SaConst.videoCoin, SaConst.videoCoin);
 				SetWatchTime();
 			}
 		}

@@ -255,7 +255,7 @@ public class FreeCoinPanel : SaNativeDlg
                 {
                     int cion = PlayerPrefs.GetInt("PlayerCoin");
                     // The second argument is the amount just added on top of the stored balance.
-                    Global.SetCoin(cion + 200, 200);
+                    Global.SetCoin(cion + SaConst.videoCoin, SaConst.videoCoin);
                     SetWatchTime();
                 }
                 else //fail

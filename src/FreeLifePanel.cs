@@ -200,7 +200,7 @@ public class FreeLifePanel : SaNativeDlg
                 if (type == "1") //success
                 {
                     int heart = PlayerPrefs.GetInt("Hearts");
-                    Global.SetHearts(heart + 5);
+                    Global.SetHearts(heart + SaConst.videoHearts);
                     SetWatchTime();
                 }
                 else //fail

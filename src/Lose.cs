@@ -275,7 +275,7 @@ public class Lose : SaNativeDlg
             if (isVideo && type == "1")
             {
                 int playerCoin = PlayerPrefs.GetInt("PlayerCoin");
-                Global.SetCoin(playerCoin + 200, 200, true);
+                Global.SetCoin(playerCoin + SaConst.videoCoin, SaConst.videoCoin, true);
 
                 SetWatchTime();
 

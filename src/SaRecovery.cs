@@ -5,8 +5,8 @@ using UnityEngine;
 /// the time of the next refill.
 /// </summary>
 public class SaRecovery : MonoBehaviour {
-	public int maxTimes = 10;
-	public int recorveySecs = 300;
+	public int maxTimes = SaConst.maxTimes;
+	public int recorveySecs = SaConst.recorveySecs;
 	
 	public GetTimes timesDelegate;
 	public GetNextTimeStamp nextTimeStampDelegate;

@@ -254,7 +254,7 @@ public class Win : SaNativeDlg
 			if (isVideo && type == "1")
 			{
 				int playerCoin = PlayerPrefs.GetInt("PlayerCoin");
-				Global.SetCoin(playerCoin + 200, 200);
+				Global.SetCoin(playerCoin + SaConst.videoCoin, SaConst.videoCoin);
 
 				SetWatchTime();
 				RefreshGuide();
