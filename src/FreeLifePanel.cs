@@ -57,8 +57,8 @@ public class FreeLifePanel : SaNativeDlg
 			Transform adNode = this.transform.Find("popBox/nativead");
 			if (adNode != null)
 			{
-				string placementId = DGSta.GetToken(SaNativeAdType.Win);
-				this.ShowNativeAd(adNode, placementId, SaNativeAdType.Win);
+				string token = DGSta.GetToken(SaNativeAdType.Win);
+				this.ShowNativeAd(adNode, token, SaNativeAdType.Win);
 			}	
 		}
 	}

@@ -53,8 +53,8 @@ public class Level : MonoBehaviour
             }
             else
             {
-                string placementId = DGSta.GetToken(SaStaBannerTracker.Banner);
-                SaStaRecord.ShowAD(true, false, placementId, SaStaBannerTracker.Banner);
+                string bannerToken = DGSta.GetToken(SaStaBannerTracker.Banner);
+                SaStaRecord.ShowAD(true, false, bannerToken, SaStaBannerTracker.Banner);
             }
         }
         else

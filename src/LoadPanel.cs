@@ -11,14 +11,14 @@ public class LoadPanel : SaNativeDlg
     {
         base.Start();
 
-        // Native ad area on the load panel, using token slot 3 with no level number.
+        // Native ad area on the load panel, using the loading ad's token with no level number.
         if (Global.IsNativeAD())
         {
             Transform nativeadtf = transform.Find("nativead");
             if (nativeadtf != null)
             {
-                string postionid = DGSta.GetToken(SaStaRecord.ad_native_loading, -1);
-                ShowNativeAd(nativeadtf, postionid, SaNativeAdType.Win);
+                string token = DGSta.GetToken(SaStaRecord.ad_native_loading, -1);
+                ShowNativeAd(nativeadtf, token, SaNativeAdType.Win);
             }
         }
     }

@@ -62,8 +62,8 @@ public class Lose : SaNativeDlg
                 Transform nativeadtf = transform.Find("popBox/nativead");
                 if (nativeadtf != null)
                 {
-                    string postionid = DGSta.GetToken(SaStaRecord.ad_native_fall, Global.levelNO);
-                    ShowNativeAd(nativeadtf, postionid, SaNativeAdType.Fall);
+                    string token = DGSta.GetToken(SaStaRecord.ad_native_fall, Global.levelNO);
+                    ShowNativeAd(nativeadtf, token, SaNativeAdType.Fall);
                 }
             }
         }

@@ -69,8 +69,8 @@ public class RebornPanel : SaNativeDlg
             Transform nativeadtf = transform.Find("popBox/nativead");
             if (nativeadtf != null)
             {
-                string postionid = DGSta.GetToken(SaStaRecord.ad_native_continue, Global.levelNO);
-                ShowNativeAd(nativeadtf, postionid, SaNativeAdType.Fall);
+                string token = DGSta.GetToken(SaStaRecord.ad_native_continue, Global.levelNO);
+                ShowNativeAd(nativeadtf, token, SaNativeAdType.Fall);
             }
         }
 	}

@@ -26,8 +26,8 @@ public class Retry : SaNativeDlg {
             if (SaGameConfig.Current.GetIsGameoverNativeAdOn() && SaNativeDlg.HasNativeAd(true)) {
                 var group = transform.Find("popBox/nativead");
                 if (group != null) {
-                    var appName = DGSta.GetToken(SaStaRecord.ad_native_fall, Global.levelNO);
-                    ShowNativeAd(group, appName, SaNativeAdType.Fall);
+                    var token = DGSta.GetToken(SaStaRecord.ad_native_fall, Global.levelNO);
+                    ShowNativeAd(group, token, SaNativeAdType.Fall);
                 }
             }
         }

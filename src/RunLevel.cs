@@ -7,15 +7,15 @@ public class RunLevel : MonoBehaviour {
 	void Awake()
 	{
 		// A random roll below the configured percentage picks the spread banner; otherwise the
-		// plain banner is shown with a country token.
+		// plain banner is shown with the map banner's token.
 		if (SaGameConfig.Current.GetIsMapBannerOn()) {
 			if(SaGameConfig.Current.GetIsSpreadBannerOn() 
 			   && UnityEngine.Random.Range(0,100) < SaGameConfig.Current.GetMapSpreadBannerPR())
 				SaStaRecord.ShowAD (true, false, string.Empty, SaStaBannerTracker.SpreadBanner);
 			else
 			{
-				string countrycode = DGSta.GetToken (SaStaRecord.ad_banner_map, -1);
-				SaStaRecord.ShowAD (true, false, countrycode, SaStaBannerTracker.Banner);
+				string bannerToken = DGSta.GetToken (SaStaRecord.ad_banner_map, -1);
+				SaStaRecord.ShowAD (true, false, bannerToken, SaStaBannerTracker.Banner);
 			}
 		}
 		else

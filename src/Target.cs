@@ -118,8 +118,8 @@ public class Target : SaNativeDlg
             Transform native = this.transform.Find("popBox/nativead");
             if (native != null)
             {
-                string uuid = DGSta.GetToken(SaStaRecord.ad_native_level_start, Global.levelNO);
-                ShowNativeAd(native, uuid, SaNativeAdType.Win);
+                string token = DGSta.GetToken(SaStaRecord.ad_native_level_start, Global.levelNO);
+                ShowNativeAd(native, token, SaNativeAdType.Win);
             }
         }
 	}

@@ -83,8 +83,8 @@ public class Win : SaNativeDlg
                     Transform native = transform.Find("nativead");
                     if (native != null)
                     {
-                        string uuid = DGSta.GetToken(SaStaRecord.ad_native_pass, Global.levelNO);
-                        ShowNativeAd(native, uuid, SaNativeAdType.Win);
+                        string token = DGSta.GetToken(SaStaRecord.ad_native_pass, Global.levelNO);
+                        ShowNativeAd(native, token, SaNativeAdType.Win);
                     }
                 }
             }
