@@ -86,37 +86,37 @@ public class AppConfig : MonoBehaviour
 	//ads
 	public bool ShouldShowStartFull()
 	{
-		JsonData v5 = jsonConfigData["ads"]["showStartFull"];
-		if(v5.IsBoolean){
-			return (bool)v5;
+		JsonData v = jsonConfigData["ads"]["showStartFull"];
+		if(v.IsBoolean){
+			return (bool)v;
 		}
 		return false;
 	}
 
 	public bool ShouldShowAdvancePlay()
 	{
-		JsonData v5 = jsonConfigData["ads"]["showadvanceplay"];
-		if(v5.IsBoolean){
-			if ((bool)v5){
-				int adpt = 3;
-				JsonData v0 = jsonConfigData["ads"]["advanceplays"];
-				if (v0.IsInt){
-					adpt = (int)v0;
-				}else if(v0.IsDouble){
-					adpt = (int)(double)v0;
+		JsonData v = jsonConfigData["ads"]["showadvanceplay"];
+		if(v.IsBoolean){
+			if ((bool)v){
+				int advancePlays = 3;
+				JsonData plays = jsonConfigData["ads"]["advanceplays"];
+				if (plays.IsInt){
+					advancePlays = (int)plays;
+				}else if(plays.IsDouble){
+					advancePlays = (int)(double)plays;
 				}
 				// playTimes counts OnGameOver calls. With advanceplays 3 this turns true after the
 				// third finished game.
-				return (playTimes >= adpt);
+				return (playTimes >= advancePlays);
 			}
 		}
 		return false;
 	}
 	public bool ShouldShowBattery()
 	{
-		JsonData v5 = jsonConfigData["ads"]["showBattery"];
-		if(v5.IsBoolean){
-			return (bool)v5;
+		JsonData v = jsonConfigData["ads"]["showBattery"];
+		if(v.IsBoolean){
+			return (bool)v;
 		}
 		return true;
 	}

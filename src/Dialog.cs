@@ -141,20 +141,20 @@ public class Dialog : MonoBehaviour
 			{
 				// After the last entry, its number chooses the follow-up screen. Any other number
 				// just closes the dialog.
-				int num = dialogNOs[index];
-				if (num == 1)
+				int lastDialogNO = dialogNOs[index];
+				if (lastDialogNO == 1)
 				{
 					SaUIMgr.Current.ShowCommonPanel("Warrior, firstly, please pass the test of the Green elf.", null, LoadGuide);
 				}
-				else if (num == 2)
+				else if (lastDialogNO == 2)
 				{
 					SaUIMgr.Current.ShowEnterName();
 				}
-				else if (num == 3)
+				else if (lastDialogNO == 3)
 				{
 					SaUIMgr.Current.ShowGuideLevel(1, 0f);
 				}
-				else if (num == 4)
+				else if (lastDialogNO == 4)
 				{
 					SaUIMgr.Current.ShowGuideMission1();
 				}

@@ -187,8 +187,8 @@ public class FlopPanel : SaNativeDlg
 			string token = DGSta.GetToken(adid, -1);
 			// GetFlopInterstitialPR is the percent chance of the full interstitial. Otherwise the
 			// interstitial-only ad is shown if it is ready.
-			bool biter = Random.Range(0, 100) < SaGameConfig.Current.GetFlopInterstitialPR();
-			if (biter && DDJni.HasInterstitial())
+			bool fullInterstitial = Random.Range(0, 100) < SaGameConfig.Current.GetFlopInterstitialPR();
+			if (fullInterstitial && DDJni.HasInterstitial())
 			{
 				SaGameConfig.Current.ShowInterstritial(token, false);
 			}

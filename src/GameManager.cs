@@ -465,25 +465,25 @@ public class GameManager : MonoBehaviour
 
     void SpawnBorders()
     {
-        GameObject rightLine = Instantiate(linePrefab) as GameObject;
+        GameObject topLine = Instantiate(linePrefab) as GameObject;
         // Each border is a line prefab stretched to the map side length and placed at half the map
         // size from the origin; the vertical sides are turned 90 degrees.
-        rightLine.transform.position = new Vector3(0f, (Global.mapHeight * 0.01f) / 2f, 0f);
-        rightLine.transform.localScale = new Vector3(Global.mapWidth * 0.01f, 1f, 1f);
+        topLine.transform.position = new Vector3(0f, (Global.mapHeight * 0.01f) / 2f, 0f);
+        topLine.transform.localScale = new Vector3(Global.mapWidth * 0.01f, 1f, 1f);
+
+        GameObject bottomLine = Instantiate(linePrefab) as GameObject;
+        bottomLine.transform.position = new Vector3(0f, -(Global.mapHeight * 0.01f) / 2f, 0f);
+        bottomLine.transform.localScale = new Vector3(Global.mapWidth * 0.01f, 1f, 1f);
 
         GameObject leftLine = Instantiate(linePrefab) as GameObject;
-        leftLine.transform.position = new Vector3(0f, -(Global.mapHeight * 0.01f) / 2f, 0f);
-        leftLine.transform.localScale = new Vector3(Global.mapWidth * 0.01f, 1f, 1f);
+        leftLine.transform.position = new Vector3(-(Global.mapWidth * 0.01f)/2f, 0f, 0f);
+        leftLine.transform.localScale = new Vector3(Global.mapHeight * 0.01f, 1f, 1f);
+        leftLine.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
 
-        GameObject upLine = Instantiate(linePrefab) as GameObject;
-        upLine.transform.position = new Vector3(-(Global.mapWidth * 0.01f)/2f, 0f, 0f);
-        upLine.transform.localScale = new Vector3(Global.mapHeight * 0.01f, 1f, 1f);
-        upLine.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
-
-        GameObject downLine = Instantiate(linePrefab) as GameObject;
-        downLine.transform.position = new Vector3((Global.mapWidth * 0.01f)/2f, 0f, 0f);
-        downLine.transform.localScale = new Vector3(Global.mapHeight * 0.01f, 1f, 1f);
-        downLine.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+        GameObject rightLine = Instantiate(linePrefab) as GameObject;
+        rightLine.transform.position = new Vector3((Global.mapWidth * 0.01f)/2f, 0f, 0f);
+        rightLine.transform.localScale = new Vector3(Global.mapHeight * 0.01f, 1f, 1f);
+        rightLine.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
     }
 
     void SpawnBornPositions()
@@ -926,15 +926,15 @@ public class GameManager : MonoBehaviour
         ballList.Sort(delegate (GameObject x, GameObject y)
         {
             int result;
-            int xType = x.GetComponent<Ball>().GetLife();
-            int yType = y.GetComponent<Ball>().GetLife();
-            if (xType == yType)
+            int xLife = x.GetComponent<Ball>().GetLife();
+            int yLife = y.GetComponent<Ball>().GetLife();
+            if (xLife == yLife)
             {
                 result = 0;
             }
             else
             {
-                if (xType > yType)
+                if (xLife > yLife)
                 {
                     result = -1;
                 }

@@ -77,9 +77,9 @@ public class Gift : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (1.2f);
 		float duration = 1.2f;
-		Move2d move2 = score.gameObject.AddComponent<Move2d>();
-		move2.to = score.localPosition + new Vector3(0f, -70f, 0f);
-		move2.duration = duration;
+		Move2d move = score.gameObject.AddComponent<Move2d>();
+		move.to = score.localPosition + new Vector3(0f, -70f, 0f);
+		move.duration = duration;
 		Utils.CrossFadeAlpha(score, 0f, duration);
 		StartCoroutine (StartAnimation(duration));
 	}
@@ -87,9 +87,9 @@ public class Gift : MonoBehaviour {
 	{
 		yield return new WaitForSeconds (0.3f);
 		float duration = 1.2f;
-		Move2d move2 = score.gameObject.AddComponent<Move2d>();
-		move2.to = score.localPosition + new Vector3(0f, 70f, 0f);
-		move2.duration = duration;
+		Move2d move = score.gameObject.AddComponent<Move2d>();
+		move.to = score.localPosition + new Vector3(0f, 70f, 0f);
+		move.duration = duration;
 		Utils.CrossFadeAlpha(score, 1f, duration);
 		StartCoroutine (ShowResult(duration));
 		UIMgr.Instance.PlaySound (picked ? rightSound : wrongSound, null, 1f);

@@ -15,7 +15,7 @@ public class ImageAnimation : MonoBehaviour
     public bool revert = false;
 
     private float timer;
-    private float dt;
+    private float pauseTimer;
     private int frameNO;
     private Image img;
 
@@ -31,10 +31,10 @@ public class ImageAnimation : MonoBehaviour
 
     void Update()
     {
-        // dt holds the pause after a finished cycle; frames do not advance until it runs out.
-        if (dt > 0f)
+        // pauseTimer holds the pause after a finished cycle; frames do not advance until it runs out.
+        if (pauseTimer > 0f)
         {
-            dt -= Time.deltaTime;
+            pauseTimer -= Time.deltaTime;
             return;
         }
 
@@ -54,7 +54,7 @@ public class ImageAnimation : MonoBehaviour
                     // A cycle ends on the last frame going forward, or on frame 0 in reverse.
                     if ((revert && frameNO == 0) || (!revert && frameNO == sprites.Length - 1))
                     {
-                        dt = delays;
+                        pauseTimer = delays;
                     }
                 }
 

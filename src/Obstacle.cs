@@ -50,7 +50,7 @@ public class Obstacle : MonoBehaviour
         {
             return;
         }
-        bool del = false;
+        bool touchesBall = false;
         for (int i = 0; i < colliderList.Count; i++)
         {
             colliderList[i].enabled = true;
@@ -61,12 +61,12 @@ public class Obstacle : MonoBehaviour
                 GameObject go = ballList[j];
                 if (colliderList[i].bounds.Intersects(go.GetComponent<Collider2D>().bounds))
                 {
-                    del = true;
+                    touchesBall = true;
                     break;
                 }
             }
         }
-        if (!del)
+        if (!touchesBall)
         {
             check = false;
             if (!Global.isSingle)

@@ -91,16 +91,16 @@ public class Player : MonoBehaviour
                 if (Input.GetTouch(0).phase == TouchPhase.Moved && SingleManager.Instance.timing)
                 {
                     Touch touch = Input.GetTouch(0);
-                    float deltaTime = 1;
+                    float speedScale = 1;
                     if (touch.deltaTime > 0)
                     {
-                        deltaTime = Time.deltaTime / touch.deltaTime;
+                        speedScale = Time.deltaTime / touch.deltaTime;
                     }
                     else
                     {
-                        deltaTime = 3;
+                        speedScale = 3;
                     }
-                    float speed = 0.008f * deltaTime;
+                    float speed = 0.008f * speedScale;
                     Vector3 pos = transform.position + new Vector3(touch.deltaPosition.x * speed, 0, 0);
                     transform.position = Vector3.Lerp(transform.position, pos, Time.deltaTime * 60);
                 }

@@ -17,7 +17,7 @@ public class RebornPanel : SaNativeDlg
     [HideInInspector]
     public bool isGuide;
 
-    private float totalTime;
+    private float timeLeft;
     private float timer;
 
     private bool isVideo;
@@ -61,7 +61,7 @@ public class RebornPanel : SaNativeDlg
             SaStaRecord.OnUIShow(SaStaRecord.ui_video_continue, Global.levelNO);
         }
 
-        totalTime = SaGameConfig.Current.GetCountDown();
+        timeLeft = SaGameConfig.Current.GetCountDown();
         SaUIMgr.Current.PlaySound(SaUIMgr.Current.countDownSound, null, 1f);
 
         if (SaGameConfig.Current.GetIsGameoverNativeAdOn() && SaNativeDlg.HasNativeAd(true))
@@ -178,21 +178,21 @@ public class RebornPanel : SaNativeDlg
         {
             // The display counts down from 10 to 0 over the configured time; for example with 5 s
             // and 2.3 s left it shows ceil(4.6) = 5 and the ring fill is 0.46. A tick sound plays
-            // every interval/10.
-            float interval = SaGameConfig.Current.GetCountDown();
+            // every tenth of the countdown.
+            float countDownTime = SaGameConfig.Current.GetCountDown();
 
             timer += Time.deltaTime;
-            if (timer >= interval / 10f)
+            if (timer >= countDownTime / 10f)
             {
                 timer = 0f;
                 SaUIMgr.Current.PlaySound(SaUIMgr.Current.countDownSound, null, 1f);
             }
 
-            totalTime -= Time.deltaTime;
-            if (totalTime > 0f)
+            timeLeft -= Time.deltaTime;
+            if (timeLeft > 0f)
             {
-                countDownText.text = Mathf.CeilToInt(totalTime * 10f / interval).ToString();
-                circleImage.fillAmount = totalTime / interval;
+                countDownText.text = Mathf.CeilToInt(timeLeft * 10f / countDownTime).ToString();
+                circleImage.fillAmount = timeLeft / countDownTime;
             }
             else
             {

@@ -148,14 +148,14 @@ public class SaRecovery : MonoBehaviour {
 				int moreTimes = Mathf.FloorToInt(interval / recorveySecs); 		
 				// The stamp advances whole intervals, then one more, so the next refill is always
 				// after now.
-				double dayTime = timeStamp + recorveySecs * moreTimes;
+				double nextTimeStamp = timeStamp + recorveySecs * moreTimes;
 				
 				interval = (float)(now - timeStamp);
 				if (interval > 0f || Mathf.Approximately(interval, 0f)) {
-					dayTime += recorveySecs;
+					nextTimeStamp += recorveySecs;
 				}
 				
-				TimeStamp = dayTime;
+				TimeStamp = nextTimeStamp;
 			}
 		}
 	}
@@ -199,10 +199,8 @@ public class SaRecovery : MonoBehaviour {
 			
 			if (timeStamp > now) {
 				// The value wraps with % recorveySecs, so it stays below 300.
-				int final = (int)(timeStamp - now);
-				int sec = final % recorveySecs;
-				
-				return sec;
+				int secondsLeft = (int)(timeStamp - now);
+				return secondsLeft % recorveySecs;
 			}
 		}
 		return 0;

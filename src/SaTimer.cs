@@ -4,7 +4,7 @@ public class SaTimer {
 	
 	public float interval;
 	public bool repeated = true;
-	private float duration;
+	private float elapsed;
 	
 	public OnTimeOut timeoutDelegate;
 	
@@ -21,14 +21,14 @@ public class SaTimer {
 	}
 	
 	public void Update(float dt) {
-		duration += dt;
+		elapsed += dt;
 		// Leftover time carries over on repeat, so a 1 s timer ticked with 1.3 s starts at 0.3.
-		if(duration >= interval) {
+		if(elapsed >= interval) {
 			if(timeoutDelegate != null)
 				timeoutDelegate(this);
 			
 			if(repeated)
-				duration -= interval;
+				elapsed -= interval;
 			else
 				Invalid();
 		}

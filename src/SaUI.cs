@@ -40,8 +40,8 @@ public class SaUI {
 		Vector3[] worldCorners = new Vector3[4];
 		rcTrans.GetWorldCorners(worldCorners);
 		
-		Vector3 bottomLeft = Camera.main.WorldToScreenPoint(worldCorners[1]);
-		Vector3 topRight = Camera.main.WorldToScreenPoint(worldCorners[3]);
-		return new Rect(bottomLeft.x, bottomLeft.y, topRight.x - bottomLeft.x, bottomLeft.y - topRight.y);				
+		Vector3 topLeft = Camera.main.WorldToScreenPoint(worldCorners[1]);
+		Vector3 bottomRight = Camera.main.WorldToScreenPoint(worldCorners[3]);
+		return new Rect(topLeft.x, topLeft.y, bottomRight.x - topLeft.x, topLeft.y - bottomRight.y);				
 	}
 }

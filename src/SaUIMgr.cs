@@ -679,7 +679,7 @@ public class SaUIMgr : MonoBehaviour {
 		Transform mapPanel = GameObject.Find("Canvas/mapPanel/content").transform;
 		RectTransform trans = mapPanel0.GetComponent<RectTransform>();
 		Transform bgMap1 = mapPanel0.Find ("map1");
-		Transform bgMap1_1 = mapPanel.Find ("map1");
+		Transform fgMap1 = mapPanel.Find ("map1");
 		Transform bgMap2 = mapPanel0.Find ("map2");
 		float animDelay = 0f;
 
@@ -773,7 +773,7 @@ public class SaUIMgr : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("MissionFinish" + 6) == 1 || (missionNO == 6 && force)) {
 			// The broken bridge is in the foreground layer, while the repaired bridge is in the
 			// background layer.
-			GameObject badObj = bgMap1_1.Find("fg_bridgeBad").gameObject;
+			GameObject badObj = fgMap1.Find("fg_bridgeBad").gameObject;
 			GameObject goodObj = bgMap1.Find("bg_bridgeGood").gameObject;
 			if (missionNO == 6) {
 				trans.anchoredPosition = new Vector2 (0, -480);
@@ -790,7 +790,7 @@ public class SaUIMgr : MonoBehaviour {
 			if (missionNO == 7) {
 				trans.anchoredPosition = new Vector2 (0, -480);
 			} else {
-				GameObject goodObj = bgMap1_1.Find("fg_dandelion").gameObject;
+				GameObject goodObj = fgMap1.Find("fg_dandelion").gameObject;
 				goodObj.SetActive (true);
 			}
 		}
@@ -1004,7 +1004,7 @@ public class SaUIMgr : MonoBehaviour {
 			}
 		}
 		// Keeps the foreground map1 aligned with the background map1 after any changes.
-		bgMap1_1.localPosition = bgMap1.localPosition;
+		fgMap1.localPosition = bgMap1.localPosition;
 		return animDelay;
 	}
 

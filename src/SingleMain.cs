@@ -136,14 +136,14 @@ public class SingleMain : MonoBehaviour {
     public void OnMusic() {
         SaUIMgr.Current.PlayButtonSound();
 
-        int soundIndex = PlayerPrefs.GetInt("NoMusic");
+        int musicIndex = PlayerPrefs.GetInt("NoMusic");
         // Flips between 0 and 1; the value also indexes the two-entry sprite arrays.
-        soundIndex = (soundIndex + 1) % 2;
-        PlayerPrefs.SetInt("NoMusic", soundIndex);
+        musicIndex = (musicIndex + 1) % 2;
+        PlayerPrefs.SetInt("NoMusic", musicIndex);
         SetMusicImage();
         if (gameObject.audio != null) {
             // 0 means music on, so playback restarts; 1 stops it.
-            if (soundIndex == 0) {
+            if (musicIndex == 0) {
                 if (!gameObject.audio.isPlaying) {
                     gameObject.audio.Play();
                 }
@@ -156,8 +156,8 @@ public class SingleMain : MonoBehaviour {
     }
 
     private void SetMusicImage() {
-        int soundIndex = PlayerPrefs.GetInt("NoMusic");
-        musicImage.sprite = musicSprites[soundIndex];
+        int musicIndex = PlayerPrefs.GetInt("NoMusic");
+        musicImage.sprite = musicSprites[musicIndex];
     }
 
     public void OnSound() {

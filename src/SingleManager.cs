@@ -230,11 +230,10 @@ public class SingleManager : MonoBehaviour {
 				float minY = gridBox.localPosition.y + bc.center.y - bc.size.y / 2 + 2;
 				float maxY = gridBox.localPosition.y + bc.center.y + bc.size.y / 2 - 2;
 				
-				// row steps along x and col along y despite the names; a box of 4 or less across
-				// yields no tiles on that axis.
-				for (float row = minX; row <= maxX; row += gridSize) {
-					for (float col = minY; col <= maxY; col += gridSize) {
-						AddGrid(gridPrefabs[i], go.transform, row, col);
+				// A box less than 4 across yields no tiles on that axis.
+				for (float gridX = minX; gridX <= maxX; gridX += gridSize) {
+					for (float gridY = minY; gridY <= maxY; gridY += gridSize) {
+						AddGrid(gridPrefabs[i], go.transform, gridX, gridY);
 					}
 				}
 			}
@@ -502,8 +501,8 @@ public class SingleManager : MonoBehaviour {
 		canvas.audio.Stop();
 		Global.gameResult = GameResult.Lose;
 		
-		// The revive dialog is offered only before the first revive; after that the loss screen is
-		// shown directly.
+		// The revive dialog is offered only while no coin revive or refusal has been counted (a
+		// video revive is not); after that the loss screen is shown directly.
 		if (Global.rebornNO == 0) {
 			bool nativead = SaGameConfig.Current.GetIsGameoverNativeAdOn() && SaNativeDlg.HasNativeAd(true);
 			if (PlayerPrefs.GetInt("GuidedReborn") == 0) {

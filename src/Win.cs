@@ -103,13 +103,13 @@ public class Win : SaNativeDlg
 
 	private void RefreshGuide()
     {
-        bool state = Global.GetNewSkinIndex() != 0;
+        bool hasNewSkin = Global.GetNewSkinIndex() != 0;
         // During the skin guide, the other buttons are disabled so the skin shop is the only way
         // on. RefreshGuide is passed to the shop so it runs again when the shop closes.
-        isGuide = state && PlayerPrefs.GetInt("GuideUnlockSkin") == 0;
-        skinButton.GetComponent<Button>().interactable = state;
-        skinButton.transform.Find("text").gameObject.SetActive(state);
-        skinButton.transform.Find("icon").gameObject.SetActive(state);
+        isGuide = hasNewSkin && PlayerPrefs.GetInt("GuideUnlockSkin") == 0;
+        skinButton.GetComponent<Button>().interactable = hasNewSkin;
+        skinButton.transform.Find("text").gameObject.SetActive(hasNewSkin);
+        skinButton.transform.Find("icon").gameObject.SetActive(hasNewSkin);
         skinButton.transform.Find("finger").gameObject.SetActive(isGuide);
         doneButton.GetComponent<Button>().enabled = !isGuide;
         nextButton.GetComponent<Button>().enabled = !isGuide;

@@ -68,18 +68,18 @@ namespace Spine
 			percent = GetCurvePercent((frameIndex >> 1) - 1, percent < 0 ? 0 : (percent > 1 ? 1 : percent));
 
 			// Wrapping the keyframe delta makes 170 to -170 turn 20 degrees, not -340.
-			float amount2 = frames[frameIndex + FRAME_VALUE] - lastFrameValue;
-			while (amount2 > 180)
-				amount2 -= 360;
-			while (amount2 < -180)
-				amount2 += 360;
-			amount2 = bone.data.rotation + (lastFrameValue + amount2 * percent) - bone.rotation;
-			while (amount2 > 180)
-				amount2 -= 360;
-			while (amount2 < -180)
-				amount2 += 360;
+			float rotationDelta = frames[frameIndex + FRAME_VALUE] - lastFrameValue;
+			while (rotationDelta > 180)
+				rotationDelta -= 360;
+			while (rotationDelta < -180)
+				rotationDelta += 360;
+			rotationDelta = bone.data.rotation + (lastFrameValue + rotationDelta * percent) - bone.rotation;
+			while (rotationDelta > 180)
+				rotationDelta -= 360;
+			while (rotationDelta < -180)
+				rotationDelta += 360;
 			// alpha 1 replaces the current rotation; smaller values blend toward it.
-			bone.rotation += amount2 * alpha;
+			bone.rotation += rotationDelta * alpha;
 		}
 	}
 }
