@@ -148,7 +148,7 @@ public class Ball : MonoBehaviour {
         {
             SetColor(GetOtherColor(0));
             // A one-second super period on spawn so the ball cannot be hurt at once.
-            SetSuper(1);
+            SetSuper(initSuperTime);
 
             int initPosIndex = 0;
             if (isPlayer)
@@ -467,10 +467,10 @@ public class Ball : MonoBehaviour {
                     // The collider is switched off around the move so the teleport itself causes
                     // no trigger hits; the state becomes None, which stops movement until the next
                     // jump.
-                    base.gameObject.GetComponent<CircleCollider2D>().enabled = false;
+                    gameObject.GetComponent<CircleCollider2D>().enabled = false;
                     m_transform.position = gw.destPos + Global.GetRootGO(other.gameObject).transform.position;
                     state = BallState.None;
-                    base.gameObject.GetComponent<CircleCollider2D>().enabled = true;
+                    gameObject.GetComponent<CircleCollider2D>().enabled = true;
                 }
                 SingleManager.Instance.RemoveProp(other.gameObject, true);
             }
@@ -557,8 +557,8 @@ public class Ball : MonoBehaviour {
         {
             // The loss is at least 2 or half of the life: 10 becomes 5, 3 becomes 1, and 2 becomes
             // 0, which kills.
-            int num = data.life - Mathf.Max(data.life / 2, 2);
-            SetLife(num);
+            int newLife = data.life - Mathf.Max(data.life / 2, 2);
+            SetLife(newLife);
         }
     }
 
@@ -604,7 +604,7 @@ public class Ball : MonoBehaviour {
         if (Global.isSingle && !Global.isGuide)
             SingleManager.Instance.PlayKillSound();
         else
-            GameManager.Instance.PlayKillSound();;
+            GameManager.Instance.PlayKillSound();
     }
 
     private void PlayInjureSound()
@@ -636,7 +636,7 @@ public class Ball : MonoBehaviour {
         // gains and death do neither.
         if(0 < value && value < data.life)
         {
-            SetSuper(0.5f);
+            SetSuper(lifeSuperTime);
             PlayInjureSound();
         }
         data.life = Mathf.Max(value, 0);
@@ -662,7 +662,7 @@ public class Ball : MonoBehaviour {
         else if (!Global.isSingle)
         {
             // One orbiting dot for every 5 life, capped by the dot count; 12 life shows 2 dots.
-            dotsScript.SetNum(Mathf.FloorToInt(data.life / 5));
+            dotsScript.SetNum(data.life / 5);
         }
     }
 
@@ -675,14 +675,14 @@ public class Ball : MonoBehaviour {
         SaUIMgr.Current.ShowWhitePanel();
         // Scatters 5 to 8 fragments evenly around a circle, each flying outward along its own
         // angle.
-        int num = Random.Range(5, 9);
+        int fragmentCount = Random.Range(5, 9);
         float initRadius = Random.Range(0.2f, 0.4f);
         float speed = Random.Range(3f, 5f);
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < fragmentCount; i++)
         {
             GameObject ball = Instantiate(deadBallPrefab) as GameObject;
-            float cosTheta = Mathf.Cos(2 * Mathf.PI * i / num);
-            float sinTheta = Mathf.Sin(2 * Mathf.PI * i / num);
+            float cosTheta = Mathf.Cos(2 * Mathf.PI * i / fragmentCount);
+            float sinTheta = Mathf.Sin(2 * Mathf.PI * i / fragmentCount);
             ball.transform.position = m_transform.position + new Vector3(cosTheta * initRadius, sinTheta * initRadius, 0);
             ball.AddComponent<DeadBall>();
             ball.GetComponent<DeadBall>().velocity = new Vector3(cosTheta * speed, sinTheta * speed, 0);

@@ -67,8 +67,8 @@ public class Heart : MonoBehaviour
 			numText.text = string.Empty;
 			int countDown = SaRecovery.Current.GetCountDown();
 			// Countdown seconds split into mm:ss. For example, 125 gives 02:05.
-			string minuteStr = string.Format("{0:D2}", Mathf.FloorToInt(countDown)/60);
-			string secondStr = string.Format("{0:D2}", Mathf.FloorToInt(countDown)%60);
+			string minuteStr = string.Format("{0:D2}", countDown / 60);
+			string secondStr = string.Format("{0:D2}", countDown % 60);
 			timeText.text = minuteStr + ":" + secondStr;
 		}
 	}
